@@ -146,11 +146,11 @@ public class Projectile : Photon.MonoBehaviour
                 {
                     // Only the first unit hit by a power shot gets damage. Other units are skipped
                     // while the flag is set.
-                    if (Controller.Instance.ControlledUnit.ShootingMod.HasPowerShotConnected)
+                    if (ControllingUnit.ShootingMod.HasPowerShotConnected)
                     {
                         continue;
                     }
-                    Controller.Instance.ControlledUnit.ShootingMod.HasPowerShotConnected = true;
+                    ControllingUnit.ShootingMod.HasPowerShotConnected = true;
                 }
 
                 //Reset readyline time and hit

@@ -579,7 +579,7 @@ public class UIManager : Singleton<UIManager>
         PlayfabManager.Instance.RaiseAnalyticsEvent(AnalyticsEvent.UI, eventProperties);
 
         TankManager.Instance.UpdateTankStates();
-        TankManager.Instance.OnTankClicked();
+        TankManager.Instance.OnTankClicked(null);
     }
 
     public void OnGameModeSelectOpen()
@@ -608,7 +608,7 @@ public class UIManager : Singleton<UIManager>
 
         TankManager.Instance.UpdateTankStates();
 
-        TankManager.Instance.OnTankClicked();
+        TankManager.Instance.OnTankClicked(null);
 
     }
 

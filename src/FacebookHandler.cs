@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using Facebook.Unity;
+using UnityEngine;
+
+/// <summary>
+/// Starts the Facebook SDK and sends it the game's analytics events.
+/// </summary>
+public class FacebookHandler : Singleton<FacebookHandler>
+{
+    public void Init()
+    {
+        if (FB.IsInitialized)
+        {
+            FB.ActivateApp();
+        }
+        else
+        {
+            FB.Init(OnInitComplete, OnHideUnity);
+        }
+    }
+
+    void OnInitComplete()
+    {
+        if (FB.IsInitialized)
+        {
+            FB.ActivateApp();
+        }
+        else
+        {
+            Debug.Log("Failed to initialize the Facebook SDK");
+        }
+    }
+
+    void OnHideUnity(bool isGameShown)
+    {
+        Debug.Log("Facebook overlay, game shown: " + isGameShown);
+    }
+
+    public void LogAppEvent(string eventName, Dictionary<string, object> parameters)
+    {
+        if (FB.IsInitialized)
+        {
+            FB.LogAppEvent(eventName, null, parameters);
+        }
+    }
+}
