@@ -21,10 +21,10 @@ public class FTUEManager : Singleton<FTUEManager>
     /// </summary>
     public Button MessageDismissButton;
 
-    [Header("Bots")]
     /// <summary>
     /// Number of past games the win rate (and so the bots' difficulty) is taken from.
     /// </summary>
+    [Header("Bots")]
     public int PlayerStreakLength = 10;
 
     bool IsMessageDismissed;

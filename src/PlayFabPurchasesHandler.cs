@@ -99,15 +99,19 @@ public class PlayFabPurchasesHandler
 
     #region Gems
     /// <summary>
-    /// Match and name rewards, with the booster's extra gems while it is active.
+    /// Match and name rewards. A match reward gets the booster's extra gems while it is active, and counts towards the
+    /// post-game ad offer.
     /// </summary>
     public void AddVirtualCurrency(int amount)
     {
-        if (Singleton<PlayfabManager>.Instance.PlayerData.IsBuffActive)
+        if (Singleton<GameManager>.Instance.HasGameStarted)
         {
-            amount += Singleton<PlayfabManager>.Instance.TitleData.GemsEarnedOnBuff;
+            if (Singleton<PlayfabManager>.Instance.PlayerData.IsBuffActive)
+            {
+                amount += Singleton<PlayfabManager>.Instance.TitleData.GemsEarnedOnBuff;
+            }
+            Singleton<GameManager>.Instance.TotalNumberOfGemsEarnedInSession += amount;
         }
-        Singleton<GameManager>.Instance.TotalNumberOfGemsEarnedInSession += amount;
         AddCurrency(amount, TransactionType.None);
     }
 

@@ -6,15 +6,12 @@ using System.IO;
 namespace UnityEngine
 {
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
 
     public static class Application
     {
         public static string version = "1.0";
         public static int targetFrameRate = 30;
         public static bool isShowingSplashScreen => false;
-        public static bool isMobilePlatform => true;
-        public static RuntimePlatform platform = RuntimePlatform.Android;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>Set by Quit: the host ends its loop.</summary>
         public static bool QuitRequested;

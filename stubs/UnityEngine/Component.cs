@@ -47,7 +47,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal MonoBehaviour owner;
         internal double resumeAt;
-        internal Coroutine waitFor;
+        internal Coroutine waitFor, waiter;
         internal int frame;
         internal bool done;
 
@@ -62,11 +62,13 @@ namespace UnityEngine
                 {
                     case IEnumerator n: stack.Push(n); continue;
                     case WaitForSeconds w: resumeAt = PlayerLoop.now + w.seconds; return;
-                    case Coroutine c: waitFor = c; return;
+                    case Coroutine c when !c.done: waitFor = c; c.waiter = this; return;
+                    case Coroutine _: continue;
                     default: return;
                 }
             }
             done = true;
+            if (waiter != null && !waiter.done && waiter.waitFor == this) { waiter.waitFor = null; waiter.Step(); }
         }
     }
 

@@ -49,7 +49,7 @@ namespace UnityEngine
             {
                 if (c.done || c.frame == frameCount) continue;
                 if (c.owner.destroyed || !c.owner.go.activeInHierarchy) { c.done = true; continue; }
-                if (c.waitFor != null) { if (!c.waitFor.done) continue; c.waitFor = null; }
+                if (c.waitFor != null) continue;
                 if (c.resumeAt > now + 1e-6) continue;
                 c.Step();
             }
@@ -95,6 +95,19 @@ namespace UnityEngine
         {
             var list = new List<MonoBehaviour>();
             Collect(root, list, children);
+            Sync(list);
+        }
+
+        /// <summary>Activates objects together, as a scene loads: every Awake, then every OnEnable.</summary>
+        public static void Activate(IEnumerable<GameObject> objects)
+        {
+            var list = new List<MonoBehaviour>();
+            foreach (var g in objects) { g._active = true; Collect(g, list, true); }
+            Sync(list);
+        }
+
+        static void Sync(List<MonoBehaviour> list)
+        {
             foreach (var b in list)
                 if (!b.awoken && !b.destroyed && b.go.activeInHierarchy) { b.awoken = true; b.Send("Awake"); }
             foreach (var b in list)

@@ -63,11 +63,9 @@ namespace UnityEngine
     {
         readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            this.className = className;
-            Print("new " + className, args);
-        }
+        AndroidJavaObject(string className, bool quiet) => this.className = className;
+
+        public AndroidJavaObject(string className, params object[] args) : this(className, true) => Print("new " + className, args);
 
         public void Call(string methodName, params object[] args) => Print(className + "." + methodName, args);
         public T Call<T>(string methodName, params object[] args) => Answer<T>(className + "." + methodName, args);
@@ -77,9 +75,8 @@ namespace UnityEngine
 
         static T Answer<T>(string what, object[] args)
         {
-            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(what, args);
             Print(what, args);
-            return default;
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(what, true) : default;
         }
 
         static void Print(string what, object[] args) =>
