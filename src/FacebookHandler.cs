@@ -15,7 +15,7 @@ public class FacebookHandler : Singleton<FacebookHandler>
         }
         else
         {
-            FB.Init(OnInitComplete, OnHideUnity);
+            FB.Init(OnInitComplete);
         }
     }
 
@@ -29,11 +29,6 @@ public class FacebookHandler : Singleton<FacebookHandler>
         {
             Debug.Log("Failed to initialize the Facebook SDK");
         }
-    }
-
-    void OnHideUnity(bool isGameShown)
-    {
-        Debug.Log("Facebook overlay, game shown: " + isGameShown);
     }
 
     public void LogAppEvent(string eventName, Dictionary<string, object> parameters)

@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using PlayFab;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Job 1, the start: a fresh data folder, then the game's own first start.</summary>
+public class StartTests
+{
+    /// <summary>Builds the host's scene on a fresh data folder, runs the commands, returns what the screen showed.</summary>
+    public static string Play(string commands, string data = null)
+    {
+        var output = new StringWriter();
+        Debug.Output = output;
+        Scene.Build(new Options { Data = data ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid()) });
+        foreach (var line in commands.Split('\n')) if (!Scene.Run(line)) break;
+        return output.ToString();
+    }
+
+    [Fact]
+    public void FirstStartCreatesAnAccountLoadsAndLeavesTheSplash()
+    {
+        string shown = Play("wait 20");
+        Assert.DoesNotContain("[exception]", shown);
+        Assert.Contains("[ui] SPLASH_EXIT", shown);
+        Assert.Single(PlayFabBackend.Accounts);
+        var pm = PlayfabManager.Instance;
+        Assert.True(pm.LoginInit && pm.DataInit && pm.CatalogInit && pm.FriendsInit && pm.MessagesInit && GameManager.Instance.IsPhotonConnected);
+        Assert.Equal(PlayFabBackend.Accounts[0].PlayFabId, GameManager.Instance.SelfInfo.PlayFabID);
+        Assert.Equal(4, TankManager.Instance.Tanks.Count);
+        Assert.Equal(4, pm.Purchases.Tanks.Count);
+        Assert.True(TankManager.Instance.Tanks[0].IsOwned);
+        Assert.Equal(FTUEState.FirstGame, FTUEManager.Instance.CurrentFTUEState);
+    }
+}
