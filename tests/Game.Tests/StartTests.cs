@@ -20,9 +20,10 @@ public class StartTests
     }
 
     [Fact]
-    public void FirstStartCreatesAnAccountLoadsAndLeavesTheSplash()
+    public void FirstStartCreatesAnAccountLoadsAndTheNextFindsIt()
     {
-        string shown = Play("wait 20");
+        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
+        string shown = Play("wait 20", data);
         Assert.DoesNotContain("[exception]", shown);
         Assert.Contains("[ui] SPLASH_EXIT", shown);
         Assert.Single(PlayFabBackend.Accounts);
@@ -33,5 +34,10 @@ public class StartTests
         Assert.Equal(4, pm.Purchases.Tanks.Count);
         Assert.True(TankManager.Instance.Tanks[0].IsOwned);
         Assert.Equal(FTUEState.FirstGame, FTUEManager.Instance.CurrentFTUEState);
+
+        string id = GameManager.Instance.SelfInfo.PlayFabID;
+        Play("wait 20", data);
+        Assert.Single(PlayFabBackend.Accounts);
+        Assert.Equal(id, GameManager.Instance.SelfInfo.PlayFabID);
     }
 }
