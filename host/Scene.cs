@@ -328,8 +328,22 @@ public static class Scene
     {
         for (int dot = name.Length; dot > 0; dot = name.LastIndexOf('.', dot - 1))
             if (Maps[0].TryGetValue(name.Substring(0, dot), out var g) && g)
-                return (g, dot == name.Length ? new string[0] : name.Substring(dot + 1).Split('.'));
+            {
+                var rest = dot == name.Length ? new string[0] : name.Substring(dot + 1).Split('.');
+                int k = 0;
+                for (; k < rest.Length && ChildNamed(g.transform, rest[k]) is Transform c; k++) g = c.gameObject;
+                return (g, rest.Skip(k).ToArray());
+            }
         throw new ArgumentException("no object " + name);
+    }
+
+    /// <summary>A child made at run time (a clone, as `[text]` lines print it) by name; `Name[i]` is the i-th of that name.</summary>
+    static Transform ChildNamed(Transform t, string name)
+    {
+        int b = name.IndexOf('[');
+        string n = b < 0 ? name : name.Substring(0, b);
+        int i = b < 0 ? 0 : int.Parse(name.Substring(b + 1).TrimEnd(']'));
+        return Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.name == n).ElementAtOrDefault(i);
     }
 
     /// <summary>Walks the member path from the object's components; returns the holder of the last name.</summary>
@@ -338,9 +352,11 @@ public static class Scene
         object[] from = g.GetComponents<Component>();
         foreach (var m in members.Take(members.Length - 1))
         {
-            object o = from.FirstOrDefault(x => Member(x, m) != null);
+            string n = m.Split('[')[0];
+            object o = from.FirstOrDefault(x => Member(x, n) != null);
             if (o == null) throw new ArgumentException("no member " + m);
-            from = new[] { Member(o, m) is FieldInfo f ? f.GetValue(o) : ((PropertyInfo)Member(o, m)).GetValue(o) };
+            object v = Member(o, n) is FieldInfo f ? f.GetValue(o) : ((PropertyInfo)Member(o, n)).GetValue(o);
+            from = new[] { n == m ? v : ((IList)v)[int.Parse(m.Substring(n.Length + 1).TrimEnd(']'))] };
         }
         string last = members.Last();
         return from.FirstOrDefault(x => Member(x, last) != null || x.GetType().GetMethod(last) != null) ?? throw new ArgumentException("no member " + last);
@@ -352,12 +368,23 @@ public static class Scene
     {
         var (g, rest) = Find(name);
         object h = Holder(g, rest);
-        var m = h.GetType().GetMethods().First(x => x.Name == rest.Last() && x.GetParameters().Length == (arg == null ? 0 : 1));
-        m.Invoke(h, arg == null ? null : new[] { Value(arg, m.GetParameters()[0].ParameterType) });
+        // One argument takes the rest of the line; a method of more parameters takes them space-separated.
+        var args = arg == null ? new string[0] : arg.Split(' ');
+        var ms = h.GetType().GetMethods().Where(x => x.Name == rest.Last()).ToList();
+        var m = ms.FirstOrDefault(x => x.GetParameters().Length == Math.Min(args.Length, 1)) ?? ms.First(x => x.GetParameters().Length == args.Length);
+        if (m.GetParameters().Length == 1) args = new[] { arg };
+        m.Invoke(h, m.GetParameters().Select((p, i) => Value(args[i], p.ParameterType)).ToArray());
     }
 
     static void Set(string name, string value)
     {
+        // A static field of an engine or SDK class (`set PhotonNetwork.NetworkAvailable false`)
+        var s = name.Split('.');
+        if (s.Length == 2 && Types.TryGetValue(s[0], out var st) && st.GetField(s[1], BindingFlags.Public | BindingFlags.Static) is FieldInfo sf)
+        {
+            sf.SetValue(null, Value(value, sf.FieldType));
+            return;
+        }
         var (g, rest) = Find(name);
         object h = Holder(g, rest);
         if (Member(h, rest.Last()) is FieldInfo f) f.SetValue(h, Value(value, f.FieldType));

@@ -684,9 +684,7 @@ public class CloudScriptHandler
 		}
 		request.GeneratePlayStreamEvent = true;
         
-		// Failures route to OnTankDataError, which only logs, so the processing screen opened
-		// below gets no failure event.
-		PlayFabClientAPI.ExecuteCloudScript(request, OnReceivedTankUpgrade, OnTankDataError);
+		PlayFabClientAPI.ExecuteCloudScript(request, OnReceivedTankUpgrade, OnTankUpgradeError);
 		// The transaction type is set before PROCESSING_ENTER so that listeners see it when the
 		// event fires.
 		Singleton<UIManager>.Instance.CurrentTransactionType = TransactionType.Upgrade;
@@ -696,6 +694,8 @@ public class CloudScriptHandler
 	void OnReceivedTankUpgrade(ExecuteCloudScriptResult result){
 		Debug.Log(JsonWrapper.SerializeObject(result));
 		Debug.Log(JsonWrapper.SerializeObject(result.FunctionResult));
+		// A refusal by the script (no gems, maximum level) comes back here, in result.Error
+		if (result.Error != null) { OnTankUpgradeError(new PlayFabError { ErrorMessage = result.Error.Message }); return; }
 		Singleton<AudioManager>.Instance.PlayCharacteVO (CharacterVOType.StatUpgrade);
 		Singleton<PlayfabManager>.Instance.CloudScript.TriggerAchievementCounter (AchievementTypes.BuyUpgrades);
 		// After an upgrade, the stats and inventory are fetched again rather than patched locally.

@@ -613,7 +613,7 @@ public class PlayfabManager : Singleton<PlayfabManager> {
     {
         string oneSignalID = string.Empty;
 		string oneSignalDataID = PlayerData.CurrentPlayerData.Find(item => item.TypeOfData == PlayerDataType.OneSignalID).DataID;
-        if (result.Data != null && result.Data.ContainsKey(oneSignalDataID) && result.Data[oneSignalDataID] != null)
+        if (result.Data != null && result.Data.ContainsKey(oneSignalDataID) && result.Data[oneSignalDataID] != null && result.Data[oneSignalDataID].Value != string.Empty)
         {
 			oneSignalID = result.Data[PlayerData.CurrentPlayerData.Find(item => item.TypeOfData == PlayerDataType.OneSignalID).DataID].Value;
             SendOfflineRequest(oneSignalID, Singleton<GameManager>.Instance.CustomGameRoomID);

@@ -49,13 +49,14 @@ public class RewardsManager : Singleton<RewardsManager>
     {
         StartCoroutine(ShuffleQuestList());
 
-        // Entries are matched by RewardData.Index. If no entry has this index, nothing is updated
-        // and no panel is created.
+        // Entries are matched by RewardData.Index. If no entry has this index (a claim removed it),
+        // the slot's new quest gets a panel.
         QuestElement questToUpdate = QuestList.Find(item => item.RewardData.Index == data.Index);
         if (questToUpdate)
         {
             questToUpdate.SetData(data);
         }
+        else AddQuestToList(data);
     }
 
     public void UpdateAchievementData(AchievementData data)

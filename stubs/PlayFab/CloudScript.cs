@@ -62,20 +62,19 @@ namespace PlayFab
             achievement ? (object)new { s.Index, s.Counter, s.Completed, s.Claimed, s.Enum } : new { s.Index, s.Counter, s.Completed, s.Enum };
 
         #region Quests and achievements
-        /// <summary>Fills the slots on the first check-in; once NextQuestTime has passed, refills the claimed ones and sets the next time.</summary>
+        /// <summary>Fills the empty and claimed slots, and sets the next time once NextQuestTime has passed. The client checks in at the
+        /// start and when that time comes; it has no claimed flag for quests and keeps Index as the list position, so every slot is listed
+        /// and none as claimed (that would show as finished and claimable again).</summary>
         static object CheckInQuests(Account a)
         {
-            if (a.Quests == null || Now >= a.NextQuestTime)
-            {
-                a.Quests = a.Quests ?? new List<Slot>();
-                for (int i = 0; i < Config.QuestSlots; i++)
-                    if (i >= a.Quests.Count || a.Quests[i].Claimed)
-                    {
-                        var quest = new Slot { Index = i, Enum = Config.Quests[a.QuestsIssued++ % Config.Quests.Count].Enum };
-                        if (i < a.Quests.Count) a.Quests[i] = quest; else a.Quests.Add(quest);
-                    }
-                a.NextQuestTime = Now + Config.QuestIntervalMinutes * 60000L;
-            }
+            a.Quests = a.Quests ?? new List<Slot>();
+            for (int i = 0; i < Config.QuestSlots; i++)
+                if (i >= a.Quests.Count || a.Quests[i].Claimed)
+                {
+                    var quest = new Slot { Index = i, Enum = Config.Quests[a.QuestsIssued++ % Config.Quests.Count].Enum };
+                    if (i < a.Quests.Count) a.Quests[i] = quest; else a.Quests.Add(quest);
+                }
+            if (Now >= a.NextQuestTime) a.NextQuestTime = Now + Config.QuestIntervalMinutes * 60000L;
             return new Dictionary<string, object>
             {
                 ["NextQuestTracker"] = a.NextQuestTime,

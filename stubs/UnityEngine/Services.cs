@@ -76,7 +76,8 @@ namespace UnityEngine
         static T Answer<T>(string what, object[] args)
         {
             Print(what, args);
-            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(what, true) : default;
+            // A string answer (a constant such as Intent.ACTION_SEND) is its own name, so the prints show which it was
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(what, true) : typeof(T) == typeof(string) ? (T)(object)what : default;
         }
 
         static void Print(string what, object[] args) =>

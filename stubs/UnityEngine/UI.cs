@@ -79,6 +79,8 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public string text = "";
-        public void ActivateInputField() { }
+        /// <summary>Set by ActivateInputField: the field has the caret and the keyboard is up.</summary>
+        public bool isFocused { get; private set; }
+        public void ActivateInputField() { isFocused = true; }
     }
 }

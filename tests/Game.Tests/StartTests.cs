@@ -10,11 +10,11 @@ using Xunit;
 public class StartTests
 {
     /// <summary>Builds the host's scene on a fresh data folder, runs the commands, returns what the screen showed.</summary>
-    public static string Play(string commands, string data = null)
+    public static string Play(string commands, string data = null, string device = "device-1")
     {
         var output = new StringWriter();
         Debug.Output = output;
-        Scene.Build(new Options { Data = data ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid()) });
+        Scene.Build(new Options { Data = data ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid()), Device = device });
         foreach (var line in commands.Split('\n')) if (!Scene.Run(line)) break;
         return output.ToString();
     }
@@ -36,8 +36,11 @@ public class StartTests
         Assert.Equal(FTUEState.FirstGame, FTUEManager.Instance.CurrentFTUEState);
 
         string id = GameManager.Instance.SelfInfo.PlayFabID;
-        Play("wait 20", data);
+        shown = Play("wait 20", data);
         Assert.Single(PlayFabBackend.Accounts);
         Assert.Equal(id, GameManager.Instance.SelfInfo.PlayFabID);
+        // A tutorial left unfinished is played again, not the menu
+        Assert.Equal(FTUEState.FirstGame, FTUEManager.Instance.CurrentFTUEState);
+        Assert.DoesNotContain("MAINMENU_ENTER", shown);
     }
 }

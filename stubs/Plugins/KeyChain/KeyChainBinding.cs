@@ -1,10 +1,10 @@
-// Stand-in for the iOS keychain plugin: one key and value, kept in a file under the persistent data folder.
+// Stand-in for the iOS keychain plugin: one key and value per device, kept in a file under the persistent data folder.
 using System.IO;
 using UnityEngine;
 
 public static class KeyChainBinding
 {
-    static string FilePath => Path.Combine(Application.persistentDataPath, "keychain.txt");
+    static string FilePath => Path.Combine(Application.persistentDataPath, "keychain-" + SystemInfo.deviceUniqueIdentifier + ".txt");
 
     /// <summary>The stored key and value; both null when nothing is stored.</summary>
     public static void GetKeyChainData(out string applicationKey, out string data)

@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using PlayFab;
+using PlayFab.ClientModels;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 7 and 8: friends by name, presence, the post-game add; inviting and receiving invites.</summary>
+public class FriendsTests
+{
+    const string PushId = "7453d846-4e28-2442-cbad-52d4d7882e08", Panel = "press CustomFriendsList.FriendsListParent.FriendPanel(Clone)",
+        Play = "\npress TankManager.OnSmartButtonPressed\nwait 2", Cancel = "\npress UIManager.OnCancelPressed\npress GameManager.CancelMatchMaking\n";
+
+    /// <summary>This device's account "rex" past the tutorial; "buddy" (a push id, same region) and "faraway" (another region).</summary>
+    static string Setup(bool buddyIsFriend)
+    {
+        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
+        StartTests.Play("wait 3", data);
+        var me = PlayFabBackend.Accounts[0];
+        me.DisplayName = "rex";
+        me.Data["CurrentFTUEState"].Value = ((int)FTUEState.Finished).ToString();
+        foreach (var (name, region) in new[] { ("buddy", "0"), ("faraway", "3") })
+            PlayFabBackend.Accounts.Add(new PlayFabBackend.Account { PlayFabId = name, DisplayName = name, Data = {
+                ["PhotonRegion"] = new UserDataRecord { Value = region, Permission = UserDataPermission.Public },
+                ["OneSignalID"] = new UserDataRecord { Value = PushId, Permission = UserDataPermission.Public } } });
+        if (buddyIsFriend) me.Friends.Add("buddy");
+        File.WriteAllText(Path.Combine(data, "playfab-store.json"), JsonSerializer.Serialize(new { NextId = 9, PlayFabBackend.Accounts }, new JsonSerializerOptions { IncludeFields = true }));
+        return data;
+    }
+
+    /// <summary>More commands in the running scene; what the screen showed since its start.</summary>
+    static string Run(string commands)
+    {
+        foreach (var line in commands.Split('\n')) Scene.Run(line);
+        return Debug.Output.ToString();
+    }
+
+    static string Name(int panel) => CustomFriendsList.Instance.FriendsListParent.GetChild(panel).GetComponent<FriendPanel>().nameLabel.text;
+    static string Count => CustomFriendsList.Instance.NumberOfFriendsLabel.text;
+
+    [Fact]
+    public void AddingByNameRefusesAddsCountsAndRemoves()
+    {
+        string add = "\npress PlayfabManager.CheckName\nwait 0.3\nset UIManager.NewFriendTextField.text ";
+        string shown = StartTests.Play("wait 8\npress UIManager.OnFriendsListOpen" + add + "nobody" + add + "Buddy" + add + "buddy" + add + "faraway" + add, Setup(false));
+        Assert.True(UIManager.Instance.NewFriendTextField.isFocused);
+        Assert.Matches("(?s)Text: User not found\n\\[ui\\] FRIENDSLIST_NOTIF_NOFRIENDFOUND_ENTER.*nameLabel: buddy\n.*FriendStateText: Offline.*"
+            + "ALREADYAFRIEND_ENTER.*Text: User not in same region\n\\[ui\\] FRIENDSLIST_NOTIF_NOFRIENDFOUND_ENTER", shown);
+        var me = PlayFabBackend.FindByName("rex");
+        Assert.Equal(new[] { "buddy" }, me.Friends);
+        Assert.Equal(1, me.Achievements.Single(a => a.Enum == (int)AchievementTypes.MakeFriends).Counter);
+        // The bots online, buddy offline at the bottom; chat statuses move buddy and the count
+        Assert.Equal(("buddy", "3"), (Name(3), Count));
+        new PhotonChatListener().OnStatusUpdate("buddy", ChatUserStatus.Online, false, null);
+        Assert.Equal(("buddy", "4"), (Name(0), Count));
+        new PhotonChatListener().OnStatusUpdate("buddy", ChatUserStatus.Away, false, null);
+        Assert.Equal(("buddy", "3"), (Name(3), Count));
+        Run(Panel + "[3].RemoveFriend\nwait 0.2");
+        Assert.Empty(me.Friends);
+    }
+
+    [Fact]
+    public void PostGameAddsTheOpponent()
+    {
+        string shown = StartTests.Play("wait 8" + Play + "\nwait 13", Setup(false));
+        for (int i = 0; i < 300 && !shown.Contains("POSTGAME_ENTER"); i++)
+            shown = Run($"tap GameManager.EnemyGround {i % 5 * 2 - 4} {i / 5 % 5 * 2 + 2}\nwait 1");
+        Assert.True(UIManager.Instance.PostGameFriendButton.AddButton.interactable);
+        // The opponent's name is a player's (the post-game add does not check the region)
+        PlayFabBackend.FindByName("faraway").DisplayName = GameManager.Instance.EnemyInfo.Name;
+        Run("press PlayfabManager.AddPostGameFriendToPlayFab\nwait 0.5");
+        Assert.Equal(new[] { "faraway" }, PlayFabBackend.FindByName("rex").Friends);
+        Assert.False(UIManager.Instance.PostGameFriendButton.AddButton.interactable);
+        Assert.Equal("Add me as a friend!", UIManager.Instance.PostGameSelfInfo.MessageText.text);
+    }
+
+    [Fact]
+    public void InvitingABotOrBuddyByPushAndCancelling()
+    {
+        string shown = StartTests.Play("wait 8\nset AIController.AcceptMatchRequestChance 0\n" + Panel + "[0].InviteFriend" + Play, Setup(true)), bot = Name(0);
+        Assert.Contains("[ui] MATCHMAKING_REFUSED", shown);
+        Run(Cancel + "set AIController.AcceptMatchRequestChance 100\n" + Panel + "[0].InviteFriend" + Play);
+        Assert.Equal(bot, GameManager.Instance.EnemyInfo.Name);
+
+        // buddy is offline: a push to the id in buddy's public data, with the room
+        shown = StartTests.Play("wait 8\n" + Panel + "[3].InviteFriend" + Play + Cancel, Setup(true));
+        Assert.Contains($"[\"{PushId}\"],\"data\":{{\"room\":\"{GameManager.Instance.CustomGameRoomID}\",\"friend\":\"rex\"}}", shown);
+        Assert.Contains("Notification sent successfully!", shown);
+        Assert.Contains("InviteCancelled=True", shown);
+        // Without an id ("" until the app has one), no push: a decline after a few seconds
+        PlayFabBackend.FindByName("buddy").Data["OneSignalID"].Value = "";
+        shown = Run(Panel + "[3].InviteFriend" + Play + "\nwait 9").Substring(shown.Length);
+        Assert.DoesNotContain("[push] post", shown);
+        Assert.Contains("[ui] MATCHMAKING_REFUSED", shown);
+    }
+
+    [Fact]
+    public void ReceivingInvitesFromAPushAndBots()
+    {
+        StartTests.Play("wait 0.03", Setup(false));
+        OneSignal.OpenNotification(new Dictionary<string, object> { ["room"] = "r1", ["friend"] = "buddy" }, "buddy has challenged you for a game.");
+        var invites = CustomFriendsList.Instance.InviteList;
+        Assert.Empty(invites);
+        Run("wait 8\nset BotManager.InviteChance 100");
+        Assert.Equal(("buddy", "r1", false), (invites[0].Name, invites[0].RoomID, invites[0].IsBotRequest));
+        for (int i = 0; i < 30 && invites.Count < 3; i++) Run("wait 5");
+        Assert.Equal("3 Pending Invites", CustomFriendsList.Instance.InvitesToasterText.text);
+        string bot = invites[2].Name, invite = "press CustomFriendsList.InviteListParent.InvitePanel(Clone)[1].";
+        Run(invite + "Reject");
+        Assert.Equal(2, invites.Count);
+        // Accepting one declines the others (buddy's by chat); the tank choice starts the match against that bot
+        string shown = Run(invite + "Accept" + Play);
+        Assert.Empty(invites);
+        Assert.Contains("InviteDeclined=True", shown);
+        Assert.Equal(bot, GameManager.Instance.EnemyInfo.Name);
+    }
+}
