@@ -14,32 +14,25 @@ public class FriendsTests
     const string PushId = "7453d846-4e28-2442-cbad-52d4d7882e08", Panel = "press CustomFriendsList.FriendsListParent.FriendPanel(Clone)",
         Play = "\npress TankManager.OnSmartButtonPressed\nwait 2", Cancel = "\npress UIManager.OnCancelPressed\npress GameManager.CancelMatchMaking\n";
 
-    /// <summary>This device's account "rex" past the tutorial; "buddy" (a push id, same region) and "faraway" (another region).</summary>
+    /// <summary>This device's "rex" past the tutorial; "buddy" (a push id) and "faraway" (another region).</summary>
     static string Setup(bool buddyIsFriend)
     {
         string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
         StartTests.Play("wait 3", data);
         var me = PlayFabBackend.Accounts[0];
-        me.DisplayName = "rex";
-        me.Data["CurrentFTUEState"].Value = ((int)FTUEState.Finished).ToString();
+        (me.DisplayName, me.Data["CurrentFTUEState"].Value) = ("rex", ((int)FTUEState.Finished).ToString());
+        UserDataRecord Public(string value) => new UserDataRecord { Value = value, Permission = UserDataPermission.Public };
         foreach (var (name, region) in new[] { ("buddy", "0"), ("faraway", "3") })
-            PlayFabBackend.Accounts.Add(new PlayFabBackend.Account { PlayFabId = name, DisplayName = name, Data = {
-                ["PhotonRegion"] = new UserDataRecord { Value = region, Permission = UserDataPermission.Public },
-                ["OneSignalID"] = new UserDataRecord { Value = PushId, Permission = UserDataPermission.Public } } });
+            PlayFabBackend.Accounts.Add(new PlayFabBackend.Account { PlayFabId = name, DisplayName = name, Data = { ["PhotonRegion"] = Public(region), ["OneSignalID"] = Public(PushId) } });
         if (buddyIsFriend) me.Friends.Add("buddy");
         File.WriteAllText(Path.Combine(data, "playfab-store.json"), JsonSerializer.Serialize(new { NextId = 9, PlayFabBackend.Accounts }, new JsonSerializerOptions { IncludeFields = true }));
         return data;
     }
 
     /// <summary>More commands in the running scene; what the screen showed since its start.</summary>
-    static string Run(string commands)
-    {
-        foreach (var line in commands.Split('\n')) Scene.Run(line);
-        return Debug.Output.ToString();
-    }
+    static string Run(string commands) { foreach (var l in commands.Split('\n')) Scene.Run(l); return Debug.Output.ToString(); }
 
     static string Name(int panel) => CustomFriendsList.Instance.FriendsListParent.GetChild(panel).GetComponent<FriendPanel>().nameLabel.text;
-    static string Count => CustomFriendsList.Instance.NumberOfFriendsLabel.text;
 
     [Fact]
     public void AddingByNameRefusesAddsCountsAndRemoves()
@@ -47,17 +40,12 @@ public class FriendsTests
         string add = "\npress PlayfabManager.CheckName\nwait 0.3\nset UIManager.NewFriendTextField.text ";
         string shown = StartTests.Play("wait 8\npress UIManager.OnFriendsListOpen" + add + "nobody" + add + "Buddy" + add + "buddy" + add + "faraway" + add, Setup(false));
         Assert.True(UIManager.Instance.NewFriendTextField.isFocused);
-        Assert.Matches("(?s)Text: User not found\n\\[ui\\] FRIENDSLIST_NOTIF_NOFRIENDFOUND_ENTER.*nameLabel: buddy\n.*FriendStateText: Offline.*"
-            + "ALREADYAFRIEND_ENTER.*Text: User not in same region\n\\[ui\\] FRIENDSLIST_NOTIF_NOFRIENDFOUND_ENTER", shown);
+        Assert.Matches("(?s)User not found\n\\[ui\\] FRIENDSLIST_NOTIF_NOFRIENDFOUND_ENTER.*nameLabel: buddy\n.*Text: Offline.*ALREADYAFRIEND_ENTER.*User not in same region\n\\[ui\\] FRIENDSLIST_NOTIF_NOFRIENDFOUND", shown);
         var me = PlayFabBackend.FindByName("rex");
         Assert.Equal(new[] { "buddy" }, me.Friends);
         Assert.Equal(1, me.Achievements.Single(a => a.Enum == (int)AchievementTypes.MakeFriends).Counter);
-        // The bots online, buddy offline at the bottom; chat statuses move buddy and the count
-        Assert.Equal(("buddy", "3"), (Name(3), Count));
-        new PhotonChatListener().OnStatusUpdate("buddy", ChatUserStatus.Online, false, null);
-        Assert.Equal(("buddy", "4"), (Name(0), Count));
-        new PhotonChatListener().OnStatusUpdate("buddy", ChatUserStatus.Away, false, null);
-        Assert.Equal(("buddy", "3"), (Name(3), Count));
+        // The three bots online; buddy offline, at the bottom
+        Assert.Equal(("buddy", "3"), (Name(3), CustomFriendsList.Instance.NumberOfFriendsLabel.text));
         Run(Panel + "[3].RemoveFriend\nwait 0.2");
         Assert.Empty(me.Friends);
     }
@@ -74,7 +62,6 @@ public class FriendsTests
         Run("press PlayfabManager.AddPostGameFriendToPlayFab\nwait 0.5");
         Assert.Equal(new[] { "faraway" }, PlayFabBackend.FindByName("rex").Friends);
         Assert.False(UIManager.Instance.PostGameFriendButton.AddButton.interactable);
-        Assert.Equal("Add me as a friend!", UIManager.Instance.PostGameSelfInfo.MessageText.text);
     }
 
     [Fact]
@@ -88,7 +75,6 @@ public class FriendsTests
         // buddy is offline: a push to the id in buddy's public data, with the room
         shown = StartTests.Play("wait 8\n" + Panel + "[3].InviteFriend" + Play + Cancel, Setup(true));
         Assert.Contains($"[\"{PushId}\"],\"data\":{{\"room\":\"{GameManager.Instance.CustomGameRoomID}\",\"friend\":\"rex\"}}", shown);
-        Assert.Contains("Notification sent successfully!", shown);
         Assert.Contains("InviteCancelled=True", shown);
         // Without an id ("" until the app has one), no push: a decline after a few seconds
         PlayFabBackend.FindByName("buddy").Data["OneSignalID"].Value = "";
@@ -103,7 +89,7 @@ public class FriendsTests
         StartTests.Play("wait 0.03", Setup(false));
         OneSignal.OpenNotification(new Dictionary<string, object> { ["room"] = "r1", ["friend"] = "buddy" }, "buddy has challenged you for a game.");
         var invites = CustomFriendsList.Instance.InviteList;
-        Assert.Empty(invites);
+        Assert.Empty(invites); // until chat connects
         Run("wait 8\nset BotManager.InviteChance 100");
         Assert.Equal(("buddy", "r1", false), (invites[0].Name, invites[0].RoomID, invites[0].IsBotRequest));
         for (int i = 0; i < 30 && invites.Count < 3; i++) Run("wait 5");

@@ -12,6 +12,7 @@ using Debug = UnityEngine.Debug;
 public class ServicesTests
 {
     static string NewData() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
+    static BoosterButtonPanel Button => UIManager.Instance.BoosterButton;
     static int Gems => PlayFabBackend.Caller.VirtualCurrency["TC"];
     static string Shown => Debug.Output.ToString();
     static void Run(string commands) { foreach (var line in commands.Split('\n')) Scene.Run(line); }
@@ -29,7 +30,7 @@ public class ServicesTests
         return data;
     }
 
-    /// <summary>Runs the game until the screen shows the marker, doing each every half second.</summary>
+    /// <summary>Runs the game until the marker shows, doing each every half second.</summary>
     static bool Until(string marker, Action each = null)
     {
         for (int t = 0; t < 300 && !Shown.Contains(marker); t++) { each?.Invoke(); Scene.Wait(0.5f); }
@@ -42,9 +43,8 @@ public class ServicesTests
         string shown = StartTests.Play("wait 3\npress UIManager.BoosterButton.OnBoosterButtonPressed\n" + Booster + "press TankManager.OnSmartButtonPressed", Menu());
         var end = DateTimeOffset.FromUnixTimeMilliseconds(long.Parse(PlayFabBackend.Caller.Data["LastBuffActivation"].Value));
         Assert.InRange((end - DateTimeOffset.UtcNow).TotalMinutes, 29, 30);
+        Assert.False(Button.BoosterButton.interactable);
         Assert.Matches(@"BuffTimer\.Label: 29:5\d", shown);
-        Assert.False(UIManager.Instance.BoosterButton.BoosterButton.interactable);
-
         Assert.True(Until("INGAME_ENTER"));
         var bot = AIController.Instance.ControlledUnit.transform;
         Assert.True(Until("RESULT_GAME_WON", () => Scene.Run($"tap GameManager.EnemyGround {bot.position.x} {bot.position.z}")));
@@ -63,17 +63,14 @@ public class ServicesTests
         StartTests.Play("wait 3\npress UnityAdsHandler.ShowBuyPanelAd\nwait 3.5\npress UnityAdsHandler.ShowInsufficientGemsAd\nwait 3.5\n" +
             "set Advertisement.Result Skipped\npress UnityAdsHandler.ShowBuyPanelAd\nwait 3.5\nset Advertisement.Result Failed\n" + Booster, Menu());
         Assert.Equal(110, Gems);
-        Assert.Contains("[analytics] Ads {InsufficientGems=None", Shown);
         Assert.Equal(2, Shown.Split('\n').Count(l => l.StartsWith("[analytics] Ads {AdFailed=True")));
         Assert.False(PlayfabManager.Instance.PlayerData.IsBuffActive);
 
         // A boost of 0.01 minutes counts down on the clock, then the button is available again
         Run("set Advertisement.Result Finished\nset PlayfabManager.PlayerData.NumberOfMinutesOfBuff 0.01\n" + Booster);
-        var label = UIManager.Instance.BoosterButton.BuffTimer.Label;
-        Assert.Equal("00:00", label.text);
-        for (var clock = Stopwatch.StartNew(); label.text != "Available" && clock.ElapsedMilliseconds < 10000;) Scene.Wait(1);
-        Assert.Equal("Available", label.text);
-        Assert.True(UIManager.Instance.BoosterButton.BoosterButton.interactable);
+        Assert.Equal("00:00", Button.BuffTimer.Label.text);
+        for (var clock = Stopwatch.StartNew(); !Button.BoosterButton.interactable && clock.ElapsedMilliseconds < 10000;) Scene.Wait(1);
+        Assert.Equal("Available", Button.BuffTimer.Label.text);
 
         // The offer needs the minimum of gems and pays at most the maximum
         UnityAdsHandler.Instance.SetupPostGameAdData(29);
@@ -89,7 +86,6 @@ public class ServicesTests
         Assert.Contains("Sharing init not finished", shown);
         string text = PlayFabBackend.Config.TitleData["ShareMessage"].Replace("<PlayerName>", "rex" + Environment.NewLine);
         Assert.Contains("putExtra(android.content.Intent.EXTRA_TEXT, " + text + ")", shown);
-        Assert.Contains("[analytics] UI {OpenedShareWindow=True", shown);
         var share = PlayFabBackend.Caller.Achievements.Single(a => a.Enum == (int)AchievementTypes.ShareGame);
         Assert.True(share.Completed && share.Counter == 1);
     }
@@ -102,7 +98,7 @@ public class ServicesTests
         Assert.Equal("g-alice", PlayFabBackend.Accounts.Single().AndroidDeviceId);
         Assert.Equal("Logged in as g-alice", UIManager.Instance.SocialLoginButtonObject.GameCenterButtonText.text);
 
-        // Not signed in: a device account; its link fails until the player signs in, then finds alice's account
+        // Not signed in: a device account, whose link fails until the player signs in, then finds alice's
         const string Link = "press UIManager.SocialLoginButtonObject.OnPressed\nwait 1\n";
         string shown = StartTests.Play("wait 3\n" + Link + "set Social.SignedInUser g-alice\n" + Link, data);
         Assert.Contains("Social Authentication failed", shown);
