@@ -387,8 +387,9 @@ public static class Scene
         }
         var (g, rest) = Find(name);
         object h = Holder(g, rest);
-        if (Member(h, rest.Last()) is FieldInfo f) f.SetValue(h, Value(value, f.FieldType));
-        else ((PropertyInfo)Member(h, rest.Last())).SetValue(h, Value(value, ((PropertyInfo)Member(h, rest.Last())).PropertyType));
+        var m = Member(h, rest.Last());
+        if (m is FieldInfo f) f.SetValue(h, Value(value, f.FieldType));
+        else ((PropertyInfo)m).SetValue(h, Value(value, ((PropertyInfo)m).PropertyType));
     }
 
     static object Value(string s, Type t) => t == typeof(string) ? s : t.IsEnum ? Enum.Parse(t, s, true)

@@ -694,8 +694,6 @@ public class CloudScriptHandler
 	void OnReceivedTankUpgrade(ExecuteCloudScriptResult result){
 		Debug.Log(JsonWrapper.SerializeObject(result));
 		Debug.Log(JsonWrapper.SerializeObject(result.FunctionResult));
-		// A refusal by the script (no gems, maximum level) comes back here, in result.Error
-		if (result.Error != null) { OnTankUpgradeError(new PlayFabError { ErrorMessage = result.Error.Message }); return; }
 		Singleton<AudioManager>.Instance.PlayCharacteVO (CharacterVOType.StatUpgrade);
 		Singleton<PlayfabManager>.Instance.CloudScript.TriggerAchievementCounter (AchievementTypes.BuyUpgrades);
 		// After an upgrade, the stats and inventory are fetched again rather than patched locally.

@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>The status ints of Photon Chat (global: PlayfabManager names it without the Chat namespace).</summary>
 public static class ChatUserStatus
 {
-    public const int Offline = 0, Invisible = 1, Online = 2, Away = 3, DND = 4, LFG = 5, Playing = 6;
+    public const int Offline = 0, Online = 2;
 }
 
 namespace ExitGames.Client.Photon.Chat

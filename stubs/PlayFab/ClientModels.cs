@@ -23,7 +23,7 @@ namespace PlayFab.ClientModels
     public class LoginWithCustomIDRequest { public string TitleId, CustomId; public bool? CreateAccount; public GetPlayerCombinedInfoRequestParams InfoRequestParameters; }
     public class LoginWithAndroidDeviceIDRequest { public string TitleId, AndroidDeviceId; public bool? CreateAccount; public GetPlayerCombinedInfoRequestParams InfoRequestParameters; }
     public class LoginWithGameCenterRequest { public string TitleId, PlayerId; public bool? CreateAccount; public GetPlayerCombinedInfoRequestParams InfoRequestParameters; }
-    public class LoginResult { public string PlayFabId; public bool NewlyCreated; public GetPlayerCombinedInfoResultPayload InfoResultPayload; }
+    public class LoginResult { public string PlayFabId; public GetPlayerCombinedInfoResultPayload InfoResultPayload; }
 
     public class LinkAndroidDeviceIDRequest { public string AndroidDeviceId; public bool? ForceLink; }
     public class LinkAndroidDeviceIDResult { }
@@ -40,7 +40,7 @@ namespace PlayFab.ClientModels
 
     #region User data and statistics
     public enum UserDataPermission { Private, Public }
-    public class UserDataRecord { public string Value; public DateTime LastUpdated; public UserDataPermission? Permission; }
+    public class UserDataRecord { public string Value; public UserDataPermission? Permission; }
     public class GetUserDataRequest { public string PlayFabId; public List<string> Keys; }
     public class GetUserDataResult { public Dictionary<string, UserDataRecord> Data; }
     public class UpdateUserDataRequest { public Dictionary<string, string> Data; public UserDataPermission? Permission; }
@@ -64,19 +64,18 @@ namespace PlayFab.ClientModels
         public CatalogItemConsumableInfo Consumable;
         public CatalogItemBundleInfo Bundle;
     }
-    public class ItemInstance { public string ItemId, ItemInstanceId, ItemClass, CatalogVersion, DisplayName; public int? RemainingUses; public DateTime? PurchaseDate; }
+    public class ItemInstance { public string ItemId, ItemInstanceId, ItemClass, CatalogVersion, DisplayName; public int? RemainingUses; }
 
     public class GetCatalogItemsRequest { public string CatalogVersion; }
     public class GetCatalogItemsResult { public List<CatalogItem> Catalog; }
     public class GetUserInventoryRequest { }
     public class GetUserInventoryResult { public List<ItemInstance> Inventory; public Dictionary<string, int> VirtualCurrency; }
-    public class PurchaseItemRequest { public string ItemId, VirtualCurrency, CatalogVersion, StoreId; public int Price; }
+    public class PurchaseItemRequest { public string ItemId, VirtualCurrency, CatalogVersion; public int Price; }
     public class PurchaseItemResult { public List<ItemInstance> Items; }
     public class ConsumeItemRequest { public string ItemInstanceId; public int ConsumeCount = 1; }
     public class ConsumeItemResult { public string ItemInstanceId; public int RemainingUses; }
     public class AddUserVirtualCurrencyRequest { public string VirtualCurrency; public int Amount; }
-    public class SubtractUserVirtualCurrencyRequest { public string VirtualCurrency; public int Amount; }
-    public class ModifyUserVirtualCurrencyResult { public string PlayFabId, VirtualCurrency; public int Balance, BalanceChange; }
+    public class ModifyUserVirtualCurrencyResult { public string PlayFabId, VirtualCurrency; public int Balance; }
     #endregion
 
     #region Friends and leaderboards
@@ -84,7 +83,7 @@ namespace PlayFab.ClientModels
     public class GetFriendsListRequest { public bool? IncludeFacebookFriends, IncludeSteamFriends; }
     public class GetFriendsListResult { public List<FriendInfo> Friends; }
     public class AddFriendRequest { public string FriendPlayFabId, FriendTitleDisplayName; }
-    public class AddFriendResult { public bool Created; }
+    public class AddFriendResult { }
     public class RemoveFriendRequest { public string FriendPlayFabId; }
     public class RemoveFriendResult { }
 

@@ -12,7 +12,8 @@ namespace PlayFab
         static readonly string[] StatKeys = { "hp", "damage", "speed", "abilityPower" };
         static List<LogStatement> logs;
 
-        /// <summary>Runs the function; what it throws becomes the result's Error, with no FunctionResult.</summary>
+        /// <summary>Runs the function; what it throws becomes the result's Error, with no FunctionResult. A refusal of the
+        /// server calls it makes (gems, ownership, level) answers through the error callback.</summary>
         internal static ExecuteCloudScriptResult RunCloudScript(Account a, ExecuteCloudScriptRequest r)
         {
             var result = new ExecuteCloudScriptResult { FunctionName = r.FunctionName, Logs = logs = new List<LogStatement>() };
@@ -49,7 +50,7 @@ namespace PlayFab
                 }
                 result.FunctionResult = JsonWrapper.DeserializeObject<object>(JsonWrapper.SerializeObject(output));
             }
-            catch (Exception e)
+            catch (Exception e) when (!(e is PlayFabException))
             {
                 result.Error = new ScriptExecutionError { Error = "JavascriptException", Message = e.Message };
             }
@@ -119,8 +120,8 @@ namespace PlayFab
             var t = Tanks(a)[tank];
             if (!t.Stats.TryGetValue(stat, out var s)) throw new ArgumentException("Unknown stat " + stat);
             if (!a.Inventory.Exists(i => i.ItemClass == "Tank" && JsonWrapper.DeserializeObject<JsonObject>(Item(i.ItemId).CustomData)["index"].ToString() == tank.ToString()))
-                throw new InvalidOperationException("Tank " + tank + " is not owned");
-            if (t.Level >= costs.MaxTankLevel || s.Level >= costs.MaxStatLevel) throw new InvalidOperationException("Tank " + tank + " " + stat + " is at its maximum level");
+                throw Fail(PlayFabErrorCode.InvalidParams, "Tank " + tank + " is not owned");
+            if (t.Level >= costs.MaxTankLevel || s.Level >= costs.MaxStatLevel) throw Fail(PlayFabErrorCode.InvalidParams, "Tank " + tank + " " + stat + " is at its maximum level");
             int cost = (int)Math.Ceiling(Math.Min(costs.BaseCost * Math.Pow(costs.Multiplier, t.Level), costs.MaxCost));
             Pay(a, "TC", cost);
             t.Level++;

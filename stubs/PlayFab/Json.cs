@@ -50,5 +50,5 @@ namespace PlayFab.Json
 namespace PlayFab.AuthenticationModels
 {
     /// <summary>An entity's key (imported by the game, not used).</summary>
-    public class EntityKey { public string Id; public string Type; }
+    public class EntityKey { }
 }

@@ -98,8 +98,7 @@ namespace PlayFab
         {
             if (string.IsNullOrEmpty(id)) throw Fail(PlayFabErrorCode.InvalidParams, "No id to log in with");
             var a = Accounts.Find(x => get(x) == id);
-            bool created = a == null;
-            if (created)
+            if (a == null)
             {
                 if (create != true) throw Fail(PlayFabErrorCode.AccountNotFound, "User not found");
                 a = new Account { PlayFabId = (++Data.NextId * 0x9E3779B1L).ToString("X16"), VirtualCurrency = new Dictionary<string, int>(Config.StartingCurrency) };
@@ -113,7 +112,6 @@ namespace PlayFab
             return new LoginResult
             {
                 PlayFabId = a.PlayFabId,
-                NewlyCreated = created,
                 InfoResultPayload = new GetPlayerCombinedInfoResultPayload
                 {
                     AccountInfo = info.GetUserAccountInfo ? Info(a) : null,
@@ -145,7 +143,7 @@ namespace PlayFab
             var instance = new ItemInstance
             {
                 ItemId = item.ItemId, ItemInstanceId = (++Data.NextId * 0x9E3779B1L).ToString("X16"), ItemClass = item.ItemClass,
-                CatalogVersion = Config.CatalogVersion, DisplayName = item.DisplayName, RemainingUses = (int?)item.Consumable?.UsageCount, PurchaseDate = DateTime.UtcNow
+                CatalogVersion = Config.CatalogVersion, DisplayName = item.DisplayName, RemainingUses = (int?)item.Consumable?.UsageCount
             };
             a.Inventory.Add(instance);
             foreach (var kv in item.Bundle?.BundledVirtualCurrencies ?? new Dictionary<string, uint>())
@@ -164,7 +162,7 @@ namespace PlayFab
             if (currency == null || !Config.StartingCurrency.ContainsKey(currency)) throw Fail(PlayFabErrorCode.InvalidParams, "Unknown currency " + currency);
             if (change < 0) Pay(a, currency, -change);
             else a.VirtualCurrency[currency] = Balance(a, currency) + change;
-            return new ModifyUserVirtualCurrencyResult { PlayFabId = a.PlayFabId, VirtualCurrency = currency, BalanceChange = change, Balance = a.VirtualCurrency[currency] };
+            return new ModifyUserVirtualCurrencyResult { PlayFabId = a.PlayFabId, VirtualCurrency = currency, Balance = a.VirtualCurrency[currency] };
         }
 
         /// <summary>The players who have the statistic, highest first (ties in store order), positions from 0.</summary>

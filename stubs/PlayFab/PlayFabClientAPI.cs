@@ -25,8 +25,6 @@ namespace PlayFab
     {
         public PlayFabErrorCode Error;
         public string ErrorMessage;
-
-        public string GenerateErrorReport() => Error + ": " + ErrorMessage;
     }
 
     /// <summary>Thrown inside the backend to answer a call with an error.</summary>
@@ -134,7 +132,7 @@ namespace PlayFab
             {
                 foreach (var kv in r.Data ?? new Dictionary<string, string>())
                     if (kv.Value == null) a.Data.Remove(kv.Key);
-                    else a.Data[kv.Key] = new UserDataRecord { Value = kv.Value, LastUpdated = DateTime.UtcNow, Permission = r.Permission ?? UserDataPermission.Private };
+                    else a.Data[kv.Key] = new UserDataRecord { Value = kv.Value, Permission = r.Permission ?? UserDataPermission.Private };
                 return new UpdateUserDataResult();
             });
 
@@ -180,9 +178,6 @@ namespace PlayFab
 
         public static void AddUserVirtualCurrency(AddUserVirtualCurrencyRequest r, Action<ModifyUserVirtualCurrencyResult> ok, Action<PlayFabError> fail) =>
             Call(ok, fail, a => B.Modify(a, r.VirtualCurrency, r.Amount));
-
-        public static void SubtractUserVirtualCurrency(SubtractUserVirtualCurrencyRequest r, Action<ModifyUserVirtualCurrencyResult> ok, Action<PlayFabError> fail) =>
-            Call(ok, fail, a => B.Modify(a, r.VirtualCurrency, -r.Amount));
         #endregion
 
         #region Friends and leaderboards
@@ -200,7 +195,7 @@ namespace PlayFab
                 if (friend == a) throw B.Fail(PlayFabErrorCode.InvalidParams, "Cannot add yourself as a friend");
                 if (a.Friends.Contains(friend.PlayFabId)) throw B.Fail(PlayFabErrorCode.UsersAlreadyFriends, "Users are already friends");
                 a.Friends.Add(friend.PlayFabId);
-                return new AddFriendResult { Created = true };
+                return new AddFriendResult();
             });
 
         public static void RemoveFriend(RemoveFriendRequest r, Action<RemoveFriendResult> ok, Action<PlayFabError> fail) =>

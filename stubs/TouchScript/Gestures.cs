@@ -15,9 +15,6 @@ namespace TouchScript.Gestures
             ScreenPosition = screenPosition;
             handler?.Invoke(this, EventArgs.Empty);
         }
-
-        /// <summary>The touch was cancelled at that screen position.</summary>
-        public void Cancel(Vector2 screenPosition) => Raise(Cancelled, screenPosition);
     }
 
     /// <summary>A finger down on the object.</summary>

@@ -27,6 +27,5 @@ namespace UnityEngine
             new Ray(new Vector3((p.x - Width / 2) / PixelsPerUnit, Altitude, (p.y - Height / 2) / PixelsPerUnit), Vector3.down);
         public Vector3 WorldToScreenPoint(Vector3 w) => new Vector3(w.x * PixelsPerUnit + Width / 2, w.z * PixelsPerUnit + Height / 2, Altitude - w.y);
         public Vector3 WorldToViewportPoint(Vector3 w) { Vector3 s = WorldToScreenPoint(w); return new Vector3(s.x / Width, s.y / Height, s.z); }
-        public Vector3 ScreenToWorldPoint(Vector3 s) => new Vector3((s.x - Width / 2) / PixelsPerUnit, Altitude - s.z, (s.y - Height / 2) / PixelsPerUnit);
     }
 }

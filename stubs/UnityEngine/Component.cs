@@ -12,13 +12,11 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
         public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
     }
 
@@ -30,7 +28,6 @@ namespace UnityEngine
             get => _enabled;
             set { if (_enabled == value) return; _enabled = value; if (go != null && this is MonoBehaviour) PlayerLoop.Sync(go, false); }
         }
-        public bool isActiveAndEnabled => _enabled && go != null && go.activeInHierarchy;
     }
 
     public class YieldInstruction { }
@@ -117,11 +114,6 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in PlayerLoop.coroutines) if (ReferenceEquals(c.owner, this) && c.stack.Contains(routine)) c.done = true;
-        }
         public void StopAllCoroutines()
         {
             foreach (var c in PlayerLoop.coroutines) if (ReferenceEquals(c.owner, this)) c.done = true;
@@ -130,13 +122,8 @@ namespace UnityEngine
 
         #region Invoke
         public void Invoke(string methodName, float time) => PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = methodName, at = PlayerLoop.now + time });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = methodName, at = PlayerLoop.now + time, repeat = repeatRate });
         public void CancelInvoke() { foreach (var i in PlayerLoop.invokes) if (ReferenceEquals(i.owner, this)) i.cancelled = true; }
         public void CancelInvoke(string methodName) { foreach (var i in PlayerLoop.invokes) if (ReferenceEquals(i.owner, this) && i.method == methodName) i.cancelled = true; }
-        public bool IsInvoking(string methodName) => PlayerLoop.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName && !i.cancelled);
         #endregion
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -31,7 +31,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => _active;
         public bool activeInHierarchy => _active && !asset && !destroyed && (transform._parent == null || transform._parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         /// <summary>Activating runs Awake (first time) and OnEnable; deactivating runs OnDisable and stops coroutines.</summary>
         public void SetActive(bool value)
@@ -87,11 +86,6 @@ namespace UnityEngine
             if (!inactive && !g.activeInHierarchy) return;
             foreach (var c in g.components) if (c is T t) l.Add(t);
             foreach (var ch in g.transform.children) Collect(ch.gameObject, l, inactive);
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t._parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-            return default;
         }
         #endregion
 

@@ -30,13 +30,10 @@ namespace UnityEngine
         #endregion
 
         #region Instantiate
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null, true);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null, null, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, null, null, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation, true);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, position, rotation, true);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
 
-        static Object Clone(Object original, Transform parent, Vector3? pos, Quaternion? rot, bool world)
+        static Object Clone(Object original, Vector3? pos, Quaternion? rot)
         {
             GameObject src = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -45,9 +42,8 @@ namespace UnityEngine
                 if (kv.Key is Component c) CopyFields(c, kv.Value, map);
             copy._name = src._name + "(Clone)";
             Transform t = copy.transform, st = src.transform;
-            if (parent != null) { t._parent = parent; parent.children.Add(t); }
             if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
-            else if (world) { t.position = st.position; t.rotation = st.rotation; }
+            else { t.position = st.position; t.rotation = st.rotation; }
             PlayerLoop.Sync(copy);
             return original is GameObject ? copy : map[original];
         }
@@ -136,16 +132,9 @@ namespace UnityEngine
         /// <summary>Destroys the object at the end of the frame (after t seconds of game time).</summary>
         public static void Destroy(Object obj, float t = 0) { if (obj) PlayerLoop.pendingDestroy.Add((obj, PlayerLoop.now + t)); }
         public static void DestroyImmediate(Object obj) => PlayerLoop.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object obj) { }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) { foreach (var o in Found(type)) return o; return null; }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var l = new List<T>();
-            foreach (var o in Found(typeof(T))) l.Add((T)o);
-            return l.ToArray();
-        }
 
         static IEnumerable<Object> Found(Type type)
         {

@@ -10,8 +10,6 @@ namespace UnityEngine
         public const float FrameTime = 1f / 30;
         /// <summary>Raised each frame before the Update calls (stand-ins pump their queues here).</summary>
         public static event Action BeforeUpdate;
-        /// <summary>Raised after Update, coroutines and LateUpdate, before the end-of-frame destroys.</summary>
-        public static event Action LateFrame;
         /// <summary>Raised by Reset, so stand-ins can clear their static state.</summary>
         public static event Action OnReset;
 
@@ -22,7 +20,7 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<(Object obj, double at)> pendingDestroy = new List<(Object, double)>();
 
-        internal sealed class Invocation { public MonoBehaviour owner; public string method; public double at; public float repeat; public bool cancelled; }
+        internal sealed class Invocation { public MonoBehaviour owner; public string method; public double at; public bool cancelled; }
 
         /// <summary>Runs one frame of 1/30 s of game time.</summary>
         public static void Frame()
@@ -41,7 +39,7 @@ namespace UnityEngine
             foreach (var i in invokes.ToArray())
             {
                 if (i.cancelled || i.at > now + 1e-6) continue;
-                if (i.repeat > 0) i.at += i.repeat; else i.cancelled = true;
+                i.cancelled = true;
                 if (!i.owner.destroyed) i.owner.Send(i.method);
             }
             invokes.RemoveAll(i => i.cancelled || i.owner.destroyed);
@@ -55,7 +53,6 @@ namespace UnityEngine
             }
             coroutines.RemoveAll(c => c.done);
             foreach (var b in behaviours.ToArray()) if (b.isOn && b.started && !b.destroyed) b.Send("LateUpdate");
-            Raise(LateFrame);
             foreach (var d in pendingDestroy.ToArray())
                 if (d.at <= now + 1e-6) { pendingDestroy.Remove(d); DestroyNow(d.obj); }
             behaviours.RemoveAll(b => b.destroyed);
@@ -163,9 +160,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => PlayerLoop.FrameTime;
-        public static float unscaledDeltaTime => PlayerLoop.FrameTime;
         public static float fixedDeltaTime = 0.02f;
         public static float time => (float)PlayerLoop.now;
-        public static int frameCount => PlayerLoop.frameCount;
     }
 }

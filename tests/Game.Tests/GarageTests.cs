@@ -107,7 +107,7 @@ public class GarageTests
         Assert.Equal(100, Account.VirtualCurrency["TC"]);
         // The test's own paid purchase
         PlayfabManager.Instance.InAppPurchases.CurrentIAPType = IAPType.MediumCurrency;
-        PlayPhone.Billing.RaiseSuccessForTest("war_tanks_currency_medium_google");
+        PlayPhone.Billing.RaiseSuccessForTest("gems_medium");
         Scene.Run("wait 1");
         Assert.Contains("[ui] GEMS_UNLOCK_ENTER", Debug.Output.ToString());
         Assert.Equal(1300, Account.VirtualCurrency["TC"]);

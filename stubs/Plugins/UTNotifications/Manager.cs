@@ -58,12 +58,5 @@ namespace UTNotifications
             Scheduled[id] = (triggerDateTime, new ReceivedNotification(title, text, id, userData));
             Print("#" + id + " at " + triggerDateTime.ToString("yyyy-MM-dd HH:mm") + ": " + title + " - " + text);
         }
-
-        /// <summary>Host and tests: the user taps the scheduled notification with that id.</summary>
-        public void Click(int id)
-        {
-            Print("clicked #" + id);
-            OnNotificationClicked?.Invoke(Scheduled[id].notification);
-        }
     }
 }
