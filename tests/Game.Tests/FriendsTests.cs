@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -17,7 +16,7 @@ public class FriendsTests
     /// <summary>This device's "rex" past the tutorial; "buddy" (a push id) and "faraway" (another region).</summary>
     static string Setup(bool buddyIsFriend)
     {
-        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
+        string data = StartTests.NewData();
         StartTests.Play("wait 3", data);
         var me = PlayFabBackend.Accounts[0];
         (me.DisplayName, me.Data["CurrentFTUEState"].Value) = ("rex", ((int)FTUEState.Finished).ToString());
@@ -28,9 +27,6 @@ public class FriendsTests
         File.WriteAllText(Path.Combine(data, "playfab-store.json"), JsonSerializer.Serialize(new { NextId = 9, PlayFabBackend.Accounts }, new JsonSerializerOptions { IncludeFields = true }));
         return data;
     }
-
-    /// <summary>More commands in the running scene; what the screen showed since its start.</summary>
-    static string Run(string commands) { foreach (var l in commands.Split('\n')) Scene.Run(l); return Debug.Output.ToString(); }
 
     static string Name(int panel) => CustomFriendsList.Instance.FriendsListParent.GetChild(panel).GetComponent<FriendPanel>().nameLabel.text;
 
@@ -46,7 +42,7 @@ public class FriendsTests
         Assert.Equal(1, me.Achievements.Single(a => a.Enum == (int)AchievementTypes.MakeFriends).Counter);
         // The three bots online; buddy offline, at the bottom
         Assert.Equal(("buddy", "3"), (Name(3), CustomFriendsList.Instance.NumberOfFriendsLabel.text));
-        Run(Panel + "[3].RemoveFriend\nwait 0.2");
+        StartTests.Run(Panel + "[3].RemoveFriend\nwait 0.2");
         Assert.Empty(me.Friends);
     }
 
@@ -55,11 +51,11 @@ public class FriendsTests
     {
         string shown = StartTests.Play("wait 8" + Play + "\nwait 13", Setup(false));
         for (int i = 0; i < 300 && !shown.Contains("POSTGAME_ENTER"); i++)
-            shown = Run($"tap GameManager.EnemyGround {i % 5 * 2 - 4} {i / 5 % 5 * 2 + 2}\nwait 1");
+            shown = StartTests.Run($"tap GameManager.EnemyGround {i % 5 * 2 - 4} {i / 5 % 5 * 2 + 2}\nwait 1");
         Assert.True(UIManager.Instance.PostGameFriendButton.AddButton.interactable);
         // The opponent's name is a player's (the post-game add does not check the region)
         PlayFabBackend.FindByName("faraway").DisplayName = GameManager.Instance.EnemyInfo.Name;
-        Run("press PlayfabManager.AddPostGameFriendToPlayFab\nwait 0.5");
+        StartTests.Run("press PlayfabManager.AddPostGameFriendToPlayFab\nwait 0.5");
         Assert.Equal(new[] { "faraway" }, PlayFabBackend.FindByName("rex").Friends);
         Assert.False(UIManager.Instance.PostGameFriendButton.AddButton.interactable);
     }
@@ -69,7 +65,7 @@ public class FriendsTests
     {
         string shown = StartTests.Play("wait 8\nset AIController.AcceptMatchRequestChance 0\n" + Panel + "[0].InviteFriend" + Play, Setup(true)), bot = Name(0);
         Assert.Contains("[ui] MATCHMAKING_REFUSED", shown);
-        Run(Cancel + "set AIController.AcceptMatchRequestChance 100\n" + Panel + "[0].InviteFriend" + Play);
+        StartTests.Run(Cancel + "set AIController.AcceptMatchRequestChance 100\n" + Panel + "[0].InviteFriend" + Play);
         Assert.Equal(bot, GameManager.Instance.EnemyInfo.Name);
 
         // buddy is offline: a push to the id in buddy's public data, with the room
@@ -78,7 +74,7 @@ public class FriendsTests
         Assert.Contains("InviteCancelled=True", shown);
         // Without an id ("" until the app has one), no push: a decline after a few seconds
         PlayFabBackend.FindByName("buddy").Data["OneSignalID"].Value = "";
-        shown = Run(Panel + "[3].InviteFriend" + Play + "\nwait 9").Substring(shown.Length);
+        shown = StartTests.Run(Panel + "[3].InviteFriend" + Play + "\nwait 9").Substring(shown.Length);
         Assert.DoesNotContain("[push] post", shown);
         Assert.Contains("[ui] MATCHMAKING_REFUSED", shown);
     }
@@ -90,15 +86,15 @@ public class FriendsTests
         OneSignal.OpenNotification(new Dictionary<string, object> { ["room"] = "r1", ["friend"] = "buddy" }, "buddy has challenged you for a game.");
         var invites = CustomFriendsList.Instance.InviteList;
         Assert.Empty(invites); // until chat connects
-        Run("wait 8\nset BotManager.InviteChance 100");
+        StartTests.Run("wait 8\nset BotManager.InviteChance 100");
         Assert.Equal(("buddy", "r1", false), (invites[0].Name, invites[0].RoomID, invites[0].IsBotRequest));
-        for (int i = 0; i < 30 && invites.Count < 3; i++) Run("wait 5");
+        for (int i = 0; i < 30 && invites.Count < 3; i++) StartTests.Run("wait 5");
         Assert.Equal("3 Pending Invites", CustomFriendsList.Instance.InvitesToasterText.text);
         string bot = invites[2].Name, invite = "press CustomFriendsList.InviteListParent.InvitePanel(Clone)[1].";
-        Run(invite + "Reject");
+        StartTests.Run(invite + "Reject");
         Assert.Equal(2, invites.Count);
         // Accepting one declines the others (buddy's by chat); the tank choice starts the match against that bot
-        string shown = Run(invite + "Accept" + Play);
+        string shown = StartTests.Run(invite + "Accept" + Play);
         Assert.Empty(invites);
         Assert.Contains("InviteDeclined=True", shown);
         Assert.Equal(bot, GameManager.Instance.EnemyInfo.Name);

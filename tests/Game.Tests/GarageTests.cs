@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -13,7 +12,6 @@ public class GarageTests
     const string Named = "wait 2\npress FTUEManager.ChangeFTUEState EnterName\nset UIManager.NameTextField.text Rex\n" +
         "press PlayfabManager.Login.SendTextNameToPlayfab\nwait 1\n";
 
-    static string NewData() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
     static PlayFabBackend.Account Account => PlayFabBackend.Accounts[0];
     static string Tank(int i) => $"press TankManager.Tanks[{i}].SelectionElement.OnClicked\n";
     const string Smart = "press TankManager.OnSmartButtonPressed\n";
@@ -36,7 +34,7 @@ public class GarageTests
     [Fact]
     public void BoughtTankIsOwnedChosenAndPlayedOnTheNextStart()
     {
-        string data = NewData();
+        string data = StartTests.NewData();
         string shown = StartTests.Play(Named + Tank(1) + Smart + "press PlayfabManager.PurchaseItem\nwait 1", data);
         Assert.Contains("[ui] BUYCONFIRMATIONPANEL_ENTER", shown);
         Assert.Contains("[ui] TANK_UNLOCK_ENTER", shown);
@@ -77,7 +75,7 @@ public class GarageTests
     [Fact]
     public void RefusedUpgradesFailAndChangeNothing()
     {
-        string data = NewData();
+        string data = StartTests.NewData();
         Assert.Contains("[ui] PROCESSING_FAILED", StartTests.Play("press PlayfabManager.PurchaseUpgrade 0 Damage\nwait 2", data));
         // Store edit: health at its maximum level, 50 gems
         string file = Path.Combine(data, "playfab-store.json");

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using PlayFab;
 using UnityEngine;
 using Xunit;
@@ -10,21 +8,9 @@ public class MatchTests
     /// <summary>A data folder whose account has saved the tutorial as Finished.</summary>
     static string Finished()
     {
-        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
+        string data = StartTests.NewData();
         StartTests.Play("wait 20\npress FTUEManager.ChangeFTUEState Finished\nwait 1", data);
         return data;
-    }
-
-    /// <summary>Runs the game, `each` every half second, until the text shows anew.</summary>
-    static bool Until(string text, Action each = null)
-    {
-        int from = Debug.Output.ToString().Length;
-        for (int i = 0; i < 240; i++, Scene.Wait(0.5f))
-        {
-            if (Debug.Output.ToString().IndexOf(text, from) >= 0) return Scene.Wait(0.5f);
-            each?.Invoke();
-        }
-        return false;
     }
 
     const string ToMatch = "wait 20\npress TankManager.OnSmartButtonPressed\nwait 8";
@@ -47,14 +33,14 @@ public class MatchTests
         Assert.Equal(tanks.Tanks[0].Damage.BaseValue + tanks.DamageIncreaseAttachment, Self.Damage);
 
         var b = Bot.transform;
-        Assert.True(Until("POSTGAME_ENTER", () => Scene.Run($"tap GameManager.EnemyGround {b.position.x} {b.position.z}")));
+        Assert.True(StartTests.Until("POSTGAME_ENTER", () => Scene.Run($"tap GameManager.EnemyGround {b.position.x} {b.position.z}")));
         Assert.Contains("EnemyFloatingText.Label: -" + Self.Damage, Debug.Output.ToString());
         Assert.True(Bot.ShootingMod.ShootingCommandsSent > 0 && Bot.MovementMod.TapMovementPacketsSent > 0);
         Assert.Equal("You won!", UIManager.Instance.PostGameResultText.text);
         Assert.Equal(Title("TrophiesOnWin"), Account.Statistics["Trophies"]);
         Assert.Equal(50 + GameManager.Instance.OnWonCurrencyIncrease, Account.VirtualCurrency["TC"]);
 
-        Assert.True(Until("[ui] MAINMENU_ENTER", () => Scene.Run("press GameManager.QuitPressed")));
+        Assert.True(StartTests.Until("[ui] MAINMENU_ENTER", () => Scene.Run("press GameManager.QuitPressed")));
         Assert.False(PhotonNetwork.room != null || Self);
     }
 
@@ -91,15 +77,15 @@ public class MatchTests
         StartTests.Play(ToMatch + "\nwait 10", Finished());
         int lost = GameManager.Instance.OnLostCurrencyIncrease;
         Kill(Self, Bot);
-        Assert.True(Until("[ui] RESULT_GAME_LOST"));
+        Assert.True(StartTests.Until("[ui] RESULT_GAME_LOST"));
         Assert.Equal("-" + Title("TrophiesOnLoss"), Panel.TrophyText.text);
         Assert.Equal(0, Account.Statistics["Trophies"]);
         Assert.Equal(100 + lost, Account.VirtualCurrency["TC"]);
 
-        foreach (var line in ("press GameManager.QuitPressed\npress UnityAdsHandler.ShowBuffAd\n" + ToMatch + "\nwait 10").Split('\n')) Scene.Run(line);
+        StartTests.Run("press GameManager.QuitPressed\npress UnityAdsHandler.ShowBuffAd\n" + ToMatch + "\nwait 10");
         Kill(Self, Bot);
         Kill(Bot, Self);
-        Assert.True(Until("[ui] RESULT_GAME_DRAWN"));
+        Assert.True(StartTests.Until("[ui] RESULT_GAME_DRAWN"));
         int buff = Title("GemsEarnedOnBuff");
         Assert.Equal("+0", Panel.TrophyText.text);
         Assert.Equal($"+{lost} +(<color=lime>{buff}</color>)", Panel.GemsText.text);
@@ -112,17 +98,17 @@ public class MatchTests
         StartTests.Play(ToMatch + "\nwait 10\nset AIController.SendRematchRequestChance 100\nset AIController.PostGameWellPlayedChance 100", Finished());
         var bot = Bot;
         Kill(bot, Self);
-        Assert.True(Until("[ui] REMATCH_RECIEVED"));
+        Assert.True(StartTests.Until("[ui] REMATCH_RECIEVED"));
         Assert.Contains("OpponentInfo.MessageText: Well played!", Debug.Output.ToString());
         Scene.Run("press GameManager.RematchPressed");
-        Assert.True(Until("[ui] INGAME_ENTER"));
+        Assert.True(StartTests.Until("[ui] INGAME_ENTER"));
         Assert.True(bot == Bot && bot.HasSpawned && bot.HealthMod.IsFullHealth());
 
         AIController.Instance.SendRematchRequestChance = 0;
         Kill(Self, bot);
-        Assert.True(Until("POSTGAME_ENTER"));
+        Assert.True(StartTests.Until("POSTGAME_ENTER"));
         AIController.Instance.CurrentRematchAcceptChance = 0;
         Scene.Run("press GameManager.RematchPressed");
-        Assert.True(Until("[ui] REMATCH_DECLINED"));
+        Assert.True(StartTests.Until("[ui] REMATCH_DECLINED"));
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using PlayFab;
 using UnityEngine;
@@ -8,7 +6,6 @@ using Xunit;
 /// <summary>Jobs 9 and 10: leaderboards; quests, achievements and the local notifications.</summary>
 public class RewardsTests
 {
-    static string NewData() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
     const string Load = "wait 8\n", Named = "set UIManager.NameTextField.text {0}\npress PlayfabManager.SendTextNameToPlayfab\nwait 0.5\n";
     // What a match's end calls: a quest counter, the new trophy count
     const string Match = "press PlayfabManager.CloudScript.TriggerQuestCounter {0}\nwait 0.3\n", Trophies = "press PlayfabManager.PlayerStats.UpdateSpecificUserStat Trophies {0}\nwait 0.3\n";
@@ -16,7 +13,7 @@ public class RewardsTests
     [Fact]
     public void LeaderboardsRankThePlayersByTrophiesWithSelfAndFriendsMarked()
     {
-        string data = NewData();
+        string data = StartTests.NewData();
         StartTests.Play(Load + string.Format(Match, "PlayGames") + string.Format(Trophies, 30), data, "device-c");
         StartTests.Play(Load + string.Format(Named, "bob") + string.Format(Trophies, 60), data, "device-b");
         string shown = StartTests.Play(Load + string.Format(Named, "alice") + string.Format(Trophies, 20)
@@ -66,7 +63,7 @@ public class RewardsTests
     [Fact]
     public void AchievementsCountUpFinishAndAreClaimedOnce()
     {
-        string data = NewData();
+        string data = StartTests.NewData();
         StartTests.Play(Load + string.Format(Named, "bob"), data, "device-b");
         string claim = "press RewardsManager.AchievementList[2].ClaimButtonPressed\nwait 0.5\n";
         string shown = StartTests.Play(Load + string.Format(Named, "alice") + "set UIManager.NewFriendTextField.text bob\npress PlayfabManager.CheckName\nwait 1\n"

@@ -11,30 +11,21 @@ using Debug = UnityEngine.Debug;
 /// <summary>Jobs 11, 13, 14 and 16: rewarded ads and the booster, sharing, account linking, analytics.</summary>
 public class ServicesTests
 {
-    static string NewData() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
     static BoosterButtonPanel Button => UIManager.Instance.BoosterButton;
     static int Gems => PlayFabBackend.Caller.VirtualCurrency["TC"];
     static string Shown => Debug.Output.ToString();
-    static void Run(string commands) { foreach (var line in commands.Split('\n')) Scene.Run(line); }
     const string Booster = "press UIManager.BoosterPanel.OnWatchAdButtonPressed\nwait 3.5\n";
 
     /// <summary>Set-up: a first start, then (store edit) the account "rex" past its tutorial, 100 gems.</summary>
     static string Menu()
     {
-        string data = NewData(), store = Path.Combine(data, "playfab-store.json");
+        string data = StartTests.NewData(), store = Path.Combine(data, "playfab-store.json");
         StartTests.Play("wait 3", data);
         var a = JsonNode.Parse(File.ReadAllText(store));
         a["Accounts"][0]["DisplayName"] = "rex";
         a["Accounts"][0]["Data"]["CurrentFTUEState"]["Value"] = ((int)FTUEState.Finished).ToString();
         File.WriteAllText(store, a.ToJsonString());
         return data;
-    }
-
-    /// <summary>Runs the game until the marker shows, doing each every half second.</summary>
-    static bool Until(string marker, Action each = null)
-    {
-        for (int t = 0; t < 300 && !Shown.Contains(marker); t++) { each?.Invoke(); Scene.Wait(0.5f); }
-        return Shown.Contains(marker);
     }
 
     [Fact]
@@ -45,14 +36,14 @@ public class ServicesTests
         Assert.InRange((end - DateTimeOffset.UtcNow).TotalMinutes, 29, 30);
         Assert.False(Button.BoosterButton.interactable);
         Assert.Matches(@"BuffTimer\.Label: 29:5\d", shown);
-        Assert.True(Until("INGAME_ENTER"));
+        Assert.True(StartTests.Until("INGAME_ENTER"));
         var bot = AIController.Instance.ControlledUnit.transform;
-        Assert.True(Until("RESULT_GAME_WON", () => Scene.Run($"tap GameManager.EnemyGround {bot.position.x} {bot.position.z}")));
+        Assert.True(StartTests.Until("RESULT_GAME_WON", () => Scene.Run($"tap GameManager.EnemyGround {bot.position.x} {bot.position.z}")));
         Assert.Contains("GemsText: +20 +(<color=lime>10</color>)", Shown);
         Assert.Equal(130, Gems);
 
         // Back in the menu the session's 30 gems (the minimum) are offered for an ad
-        Run("press GameManager.QuitPressed\nwait 1\npress UIManager.PostGameOfferPanel.OnWatchAdButtonPressed\nwait 3.5");
+        StartTests.Run("press GameManager.QuitPressed\nwait 1\npress UIManager.PostGameOfferPanel.OnWatchAdButtonPressed\nwait 3.5");
         Assert.Contains("GemsAmountText: +30", Shown);
         Assert.Equal(160, Gems);
     }
@@ -67,7 +58,7 @@ public class ServicesTests
         Assert.False(PlayfabManager.Instance.PlayerData.IsBuffActive);
 
         // A boost of 0.01 minutes counts down on the clock, then the button is available again
-        Run("set Advertisement.Result Finished\nset PlayfabManager.PlayerData.NumberOfMinutesOfBuff 0.01\n" + Booster);
+        StartTests.Run("set Advertisement.Result Finished\nset PlayfabManager.PlayerData.NumberOfMinutesOfBuff 0.01\n" + Booster);
         Assert.Equal("00:00", Button.BuffTimer.Label.text);
         for (var clock = Stopwatch.StartNew(); !Button.BoosterButton.interactable && clock.ElapsedMilliseconds < 10000;) Scene.Wait(1);
         Assert.Equal("Available", Button.BuffTimer.Label.text);
@@ -93,7 +84,7 @@ public class ServicesTests
     [Fact]
     public void SocialStartThenAnotherAccountFindsItsIdAndTakesItOnlyByForce()
     {
-        string data = NewData();
+        string data = StartTests.NewData();
         StartTests.Play("set Social.SignedInUser g-alice\nwait 3", data);
         Assert.Equal("g-alice", PlayFabBackend.Accounts.Single().AndroidDeviceId);
         Assert.Equal("Logged in as g-alice", UIManager.Instance.SocialLoginButtonObject.GameCenterButtonText.text);
@@ -106,7 +97,7 @@ public class ServicesTests
         var device = PlayFabBackend.Accounts.Single(a => a.CustomId == "device-1");
         Assert.Null(device.AndroidDeviceId);
 
-        Run("press UIManager.SocialFoundAccountPanel.OnKeepThisAccountPressed\npress UIManager.SocialOverWriteAccountPanel.OnOverwritePressed\nwait 1");
+        StartTests.Run("press UIManager.SocialFoundAccountPanel.OnKeepThisAccountPressed\npress UIManager.SocialOverWriteAccountPanel.OnOverwritePressed\nwait 1");
         Assert.Equal(new[] { null, "g-alice" }, PlayFabBackend.Accounts.Select(a => a.AndroidDeviceId));
         Assert.Equal(device.PlayFabId, GameManager.Instance.SelfInfo.PlayFabID);
     }

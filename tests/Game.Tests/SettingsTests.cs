@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -12,7 +11,7 @@ public class SettingsTests
     [Fact]
     public void OldVersionLinksThenNoInternetRetrySettingsDebugKeysAndQuit()
     {
-        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
+        string data = StartTests.NewData();
         string shown;
         try { shown = StartTests.Play("set Application.version 0.9\nwait 3\npress UIManager.OnOldVersionUpdate\npress PlayfabManager.OpenForumsPage", data); }
         finally { Application.version = "1.0"; }

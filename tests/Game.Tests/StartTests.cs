@@ -14,15 +14,37 @@ public class StartTests
     {
         var output = new StringWriter();
         Debug.Output = output;
-        Scene.Build(new Options { Data = data ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid()), Device = device });
+        Scene.Build(new Options { Data = data ?? NewData(), Device = device });
         foreach (var line in commands.Split('\n')) if (!Scene.Run(line)) break;
         return output.ToString();
+    }
+
+    /// <summary>A fresh data folder's path (not yet created).</summary>
+    public static string NewData() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
+
+    /// <summary>Runs more commands in the running scene; returns what the screen showed since Play started.</summary>
+    public static string Run(string commands)
+    {
+        foreach (var line in commands.Split('\n')) Scene.Run(line);
+        return Debug.Output.ToString();
+    }
+
+    /// <summary>Runs the game, `each` every half second, until the text shows anew (after this call starts), then half a second more.</summary>
+    public static bool Until(string text, Action each = null)
+    {
+        int from = Debug.Output.ToString().Length;
+        for (int i = 0; i < 240; i++, Scene.Wait(0.5f))
+        {
+            if (Debug.Output.ToString().IndexOf(text, from) >= 0) return Scene.Wait(0.5f);
+            each?.Invoke();
+        }
+        return false;
     }
 
     [Fact]
     public void FirstStartCreatesAnAccountLoadsAndTheNextFindsIt()
     {
-        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
+        string data = NewData();
         string shown = Play("wait 20", data);
         Assert.DoesNotContain("[exception]", shown);
         Assert.Contains("[ui] SPLASH_EXIT", shown);
