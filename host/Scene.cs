@@ -294,8 +294,19 @@ public static class Scene
     /// <summary>Runs the game for that much game time (30 frames a second); false once the game has quit.</summary>
     public static bool Wait(float seconds)
     {
-        for (int i = 0, n = (int)Math.Round(seconds / PlayerLoop.FrameTime); i < n && !Application.QuitRequested; i++) PlayerLoop.Frame();
+        for (int i = 0, n = (int)Math.Round(seconds / PlayerLoop.FrameTime); i < n && !Application.QuitRequested; i++) { PlayerLoop.Frame(); ShowEnemy(); }
         return !Application.QuitRequested;
+    }
+
+    static string enemySeen;
+    /// <summary>What the screen shows of the enemy tank: its cell while it stands on a revealed tile.</summary>
+    static void ShowEnemy()
+    {
+        var u = Controller.Instance ? Controller.Instance.EnemyUnit : null;
+        var at = u && u.HasSpawned && u.RenderMod.IsVisible ? u.GroundObject.GetGridPos(u.transform.position) : (Vector3?)null;
+        string seen = at == null ? "hidden" : FormattableString.Invariant($"at {at.Value.x} {at.Value.z}");
+        if (u && seen != enemySeen) Debug.Output.WriteLine("[screen] enemy tank " + seen);
+        enemySeen = u ? seen : null;
     }
 
     /// <summary>Runs one typed command (see README); false once the game has quit.</summary>
