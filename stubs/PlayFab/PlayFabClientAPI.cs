@@ -36,15 +36,14 @@ namespace PlayFab
 
     public static class PlayFabClientAPI
     {
-        static List<Action> queue = new List<Action>();
         static bool hooked;
 
         #region Queue
         /// <summary>Queues a call; the next frame runs it against the backend as the logged-in account and calls back.</summary>
         static void Call<T>(Action<T> ok, Action<PlayFabError> fail, Func<B.Account, T> run, bool login = false)
         {
-            if (!hooked) { hooked = true; PlayerLoop.BeforeUpdate += Pump; PlayerLoop.OnReset += Reset; }
-            queue.Add(() =>
+            if (!hooked) { hooked = true; PlayerLoop.OnReset += Reset; }
+            PlayerLoop.After(0, () =>
             {
                 T result = default;
                 PlayFabError error = null;
@@ -61,18 +60,9 @@ namespace PlayFab
             });
         }
 
-        static void Pump()
-        {
-            var now = queue.ToArray();
-            queue.Clear();
-            foreach (var call in now) call();
-        }
-
         static void Reset()
         {
-            queue.Clear();
             B.Reset();
-            PlayerLoop.BeforeUpdate -= Pump;
             PlayerLoop.OnReset -= Reset;
             hooked = false;
         }

@@ -19,6 +19,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<(Object obj, double at)> pendingDestroy = new List<(Object, double)>();
+        static readonly List<(double at, Action act)> later = new List<(double, Action)>();
 
         internal sealed class Invocation { public MonoBehaviour owner; public string method; public double at; public bool cancelled; }
 
@@ -29,6 +30,9 @@ namespace UnityEngine
             now += FrameTime;
             Input.NextFrame();
             Raise(BeforeUpdate);
+            var due = later.FindAll(l => l.at <= now + 1e-6);
+            later.RemoveAll(l => l.at <= now + 1e-6);
+            foreach (var l in due) Raise(l.act);
             foreach (var b in behaviours.ToArray())
                 if (b.isOn && !b.started && !b.destroyed)
                 {
@@ -59,6 +63,9 @@ namespace UnityEngine
             GameObject.All.RemoveAll(g => g.destroyed);
         }
 
+        /// <summary>Runs the action on a later frame, once that much game time has passed, before the Update calls (the stand-ins' answers).</summary>
+        public static void After(float seconds, Action action) => later.Add((now + Math.Max(seconds, FrameTime), action));
+
         static void Raise(Action a)
         {
             if (a == null) return;
@@ -77,7 +84,7 @@ namespace UnityEngine
         {
             foreach (var g in GameObject.All.ToArray()) if (g.transform._parent == null) DestroyNow(g);
             GameObject.All.Clear();
-            behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
+            behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); later.Clear();
             now = 0; frameCount = 0;
             Input.Clear();
             PlayerPrefs.Forget();

@@ -7,30 +7,6 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-    /// <summary>Runs actions after a span of game time, pumped by the player loop.</summary>
-    static class ServiceQueue
-    {
-        static readonly List<(float at, Action act)> pending = new List<(float, Action)>();
-
-        static ServiceQueue()
-        {
-            PlayerLoop.BeforeUpdate += Pump;
-            PlayerLoop.OnReset += pending.Clear;
-        }
-
-        public static void After(float seconds, Action act) => pending.Add((Time.time + seconds, act));
-
-        static void Pump()
-        {
-            foreach (var p in pending.Where(p => p.at <= Time.time).ToList())
-            {
-                pending.Remove(p);
-                try { p.act(); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
-        }
-    }
-
     public static class Social
     {
         /// <summary>The signed-in platform user (the host's --social-user); null or empty: sign-in fails.</summary>
@@ -48,7 +24,7 @@ namespace UnityEngine
             public void Authenticate(Action<bool> callback)
             {
                 string user = SignedInUser;
-                ServiceQueue.After(0f, () =>
+                PlayerLoop.After(0f, () =>
                 {
                     authenticated = !string.IsNullOrEmpty(user);
                     if (authenticated) id = userName = user;
@@ -146,7 +122,7 @@ namespace UnityEngine.Advertisements
         {
             Debug.Output.WriteLine("[ads] showing " + placementId);
             ShowResult result = Result;
-            ServiceQueue.After(3f, () =>
+            PlayerLoop.After(3f, () =>
             {
                 Debug.Output.WriteLine("[ads] " + placementId + ": " + result);
                 options?.resultCallback?.Invoke(result);

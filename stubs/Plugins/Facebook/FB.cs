@@ -1,7 +1,6 @@
 // Stand-in for the Facebook SDK: initialising and logging app events, printed.
 using System.Collections.Generic;
 using System.Linq;
-using StandIns;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -21,7 +20,7 @@ namespace Facebook.Unity
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
         {
             Print("init");
-            Later.Do(() =>
+            PlayerLoop.After(0, () =>
             {
                 IsInitialized = true;
                 onInitComplete?.Invoke();

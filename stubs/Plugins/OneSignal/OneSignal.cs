@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 using OneSignalPush.MiniJSON;
-using StandIns;
 using UnityEngine;
 
 public static class OneSignal
@@ -49,7 +48,7 @@ public static class OneSignal
     public static void IdsAvailable(IdsAvailableCallback callback)
     {
         byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(SystemInfo.deviceUniqueIdentifier ?? ""));
-        Later.Do(() => callback(new Guid(hash).ToString(), Convert.ToHexString(hash).ToLowerInvariant()));
+        PlayerLoop.After(0, () => callback(new Guid(hash).ToString(), Convert.ToHexString(hash).ToLowerInvariant()));
     }
 
     public static void SendTag(string key, string value) => Print("tag " + key + " = " + value);
@@ -74,7 +73,7 @@ public static class OneSignal
             response["id"] = new Guid(++posted, 0, 0, new byte[8]).ToString();
             response["recipients"] = (long)count;
         }
-        Later.Do(() =>
+        PlayerLoop.After(0, () =>
         {
             if (response.ContainsKey("errors")) onFailure?.Invoke(response);
             else onSuccess?.Invoke(response);

@@ -1,7 +1,6 @@
 // Stand-in for the PlayPhone SDK: the plugin starts, and the billing answers every purchase unpaid, on a later frame.
 using System;
 using System.Collections.Generic;
-using StandIns;
 using UnityEngine;
 
 namespace PlayPhone
@@ -18,7 +17,7 @@ namespace PlayPhone
         public static void Init()
         {
             Print("init");
-            Later.Do(() => OnInit?.Invoke());
+            PlayerLoop.After(0, () => OnInit?.Invoke());
         }
 
         public static void ShowIcon() => Print("icon shown");
@@ -61,7 +60,7 @@ namespace PlayPhone
         {
             Plugin.Print("purchase " + sku + ": not paid");
             bool cancel = UserCancels;
-            Later.Do(() =>
+            PlayerLoop.After(0, () =>
             {
                 if (cancel) OnCancel?.Invoke();
                 else OnError?.Invoke("payment not completed");
@@ -73,7 +72,7 @@ namespace PlayPhone
         {
             Plugin.Print("consume " + orderId);
             bool known = paid.Remove(orderId);
-            Later.Do(() =>
+            PlayerLoop.After(0, () =>
             {
                 if (known) OnConsumeSuccess?.Invoke(orderId);
                 else OnConsumeError?.Invoke(orderId, "unknown order");
