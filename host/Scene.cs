@@ -81,7 +81,7 @@ public static class Scene
         {
             var g = Maps[0].GetValueOrDefault(path) ?? Maps[1].GetValueOrDefault(path);
             if (g == null) Debug.Output.WriteLine("[host] scene.json: no object " + path);
-            else set(type == typeof(GameObject) ? g : typeof(Transform).IsAssignableFrom(type) ? g.transform : (object)g.GetComponent(type));
+            else set(type == typeof(GameObject) || type == typeof(Object) ? g : typeof(Transform).IsAssignableFrom(type) ? g.transform : (object)g.GetComponent(type));
         }
         foreach (var key in Specs[1].Keys.Where(k => !k.Contains('.'))) Resources.Register(key, Maps[1][key]);
 
@@ -194,7 +194,7 @@ public static class Scene
     }
 
     /// <summary>Art and sounds: blank placeholders, named by their path or scene.json's string.</summary>
-    static bool IsAsset(Type t) => !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject);
+    static bool IsAsset(Type t) => !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject) && t != typeof(Object);
     static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
     static bool IsPlain(Type t) => t.IsClass && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !t.IsArray && !IsList(t);
 
@@ -375,10 +375,24 @@ public static class Scene
 
     static MemberInfo Member(object o, string name) => (MemberInfo)o.GetType().GetField(name) ?? o.GetType().GetProperty(name);
 
+    /// <summary>A button press: a public method of a component, through the scene's button that fires it, if one does.</summary>
     static void Press(string name, string arg)
     {
         var (g, rest) = Find(name);
         object h = Holder(g, rest);
+        if (!(h is Component c))
+        {
+            Debug.Output.WriteLine($"[host] {name}: no button calls a method of {h.GetType().Name}, which is not a component");
+            return;
+        }
+        var button = Object.FindObjectsOfType<Button>(true).FirstOrDefault(b => Enumerable.Range(0, b.onClick.GetPersistentEventCount())
+            .Any(i => b.onClick.GetPersistentMethodName(i) == rest.Last() && (b.onClick.GetPersistentTarget(i) == c || b.onClick.GetPersistentTarget(i) == c.gameObject)));
+        if (button != null)
+        {
+            if (button.interactable && button.gameObject.activeInHierarchy) button.onClick.Invoke();
+            else Debug.Output.WriteLine("[host] " + PathOf(button.transform) + (button.interactable ? " is not active" : " is not interactable") + ": nothing happens");
+            return;
+        }
         // One argument takes the rest of the line; a method of more parameters takes them space-separated.
         var args = arg == null ? new string[0] : arg.Split(' ');
         var ms = h.GetType().GetMethods().Where(x => x.Name == rest.Last()).ToList();

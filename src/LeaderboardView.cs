@@ -10,6 +10,11 @@ public class LeaderboardView : MonoBehaviour
     public Text TitleText;
     public List<Text> Rows;
 
+    // The tab buttons: one request each; the rows come back through DataReceived
+    public void OnTop100Pressed() { Singleton<PlayfabManager>.Instance.Leaderboard.GetTopLeaderboard(); }
+    public void OnAroundMePressed() { Singleton<PlayfabManager>.Instance.Leaderboard.GetSelfLeaderboard(); }
+    public void OnFriendsPressed() { Singleton<PlayfabManager>.Instance.Leaderboard.GetFriendsLeaderboard(); }
+
     public void DataReceived(List<LeaderboardData> entries, LeaderboardState state)
     {
         PlayerGameInfo self = Singleton<GameManager>.Instance.SelfInfo;

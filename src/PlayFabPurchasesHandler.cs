@@ -55,7 +55,12 @@ public class PlayFabPurchasesHandler
         {
             Singleton<GameManager>.Instance.SelfInfo.Currency -= (int)attachment.Price;
             Singleton<PlayfabManager>.Instance.Inventory.UpdateCurrency();
-        }, error => OnPurchaseFailed(error, InsufficientGemsType.Attachment, false));
+        }, error =>
+        {
+            // Not paid for, so not played with
+            Singleton<GameManager>.Instance.ChosenAttachment = StatAttachments.None;
+            OnPurchaseFailed(error, InsufficientGemsType.Attachment, false);
+        });
     }
 
     void PurchaseItem(BaseCatalogInfo item, TransactionType type, InsufficientGemsType reason)

@@ -29,7 +29,6 @@ namespace UnityEngine
         }
 
         public GameObject gameObject => this;
-        public bool activeSelf => _active;
         public bool activeInHierarchy => _active && !asset && !destroyed && (transform._parent == null || transform._parent.gameObject.activeInHierarchy);
 
         /// <summary>Activating runs Awake (first time) and OnEnable; deactivating runs OnDisable and stops coroutines.</summary>

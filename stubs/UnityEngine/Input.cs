@@ -18,7 +18,6 @@ namespace UnityEngine
         /// <summary>The host's key press: down (and held) for the next frame only, up the frame after.</summary>
         public static void PressKey(KeyCode key) => pressed.Add(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 
         internal static void NextFrame()

@@ -135,12 +135,14 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) { foreach (var o in Found(type)) return o; return null; }
+        /// <summary>The scene's objects of that type (not the prefabs'); with includeInactive, also those not active.</summary>
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => new List<Object>(Found(typeof(T), includeInactive)).ConvertAll(o => (T)o).ToArray();
 
-        static IEnumerable<Object> Found(Type type)
+        static IEnumerable<Object> Found(Type type, bool includeInactive = false)
         {
             foreach (var g in GameObject.All.ToArray())
             {
-                if (g.destroyed || !g.activeInHierarchy) continue;
+                if (g.destroyed || g.asset || !includeInactive && !g.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(g)) yield return g;
                 foreach (var c in g.components) if (type.IsInstanceOfType(c)) yield return c;
             }

@@ -18,12 +18,34 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
+    /// <summary>A call set in the inspector: a public method, by name, of the target (a GameObject: of its component that has it).</summary>
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object m_Target;
+        public string m_MethodName;
+    }
+
+    [Serializable]
     public class UnityEvent
     {
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
         public void RemoveAllListeners() => calls.Clear();
-        public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
+        public int GetPersistentEventCount() => m_PersistentCalls.Count;
+        public Object GetPersistentTarget(int index) => m_PersistentCalls[index].m_Target;
+        public string GetPersistentMethodName(int index) => m_PersistentCalls[index].m_MethodName;
+
+        public void Invoke()
+        {
+            foreach (var p in m_PersistentCalls)
+            {
+                Object target = p.m_Target is GameObject g ? Array.Find(g.GetComponents<Component>(), c => c.GetType().GetMethod(p.m_MethodName, Type.EmptyTypes) != null) : p.m_Target;
+                if (target) target.GetType().GetMethod(p.m_MethodName, Type.EmptyTypes).Invoke(target, null);
+            }
+            foreach (UnityAction c in calls.ToArray()) c();
+        }
     }
 }
 
@@ -72,6 +94,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
+        [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }

@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using PlayFab;
 using UnityEngine;
 using Xunit;
@@ -10,7 +8,7 @@ public class GarageTests
 {
     /// <summary>The tutorial's name step: 1000 gems (1100 in all), then the garage opens.</summary>
     const string Named = "wait 2\npress FTUEManager.ChangeFTUEState EnterName\nset UIManager.NameTextField.text Rex\n" +
-        "press PlayfabManager.Login.SendTextNameToPlayfab\nwait 1\n";
+        "press PlayfabManager.SendTextNameToPlayfab\nwait 1\n";
 
     static PlayFabBackend.Account Account => PlayFabBackend.Accounts[0];
     static string Tank(int i) => $"press TankManager.Tanks[{i}].SelectionElement.OnClicked\n";
@@ -61,7 +59,7 @@ public class GarageTests
     [Fact]
     public void UpgradeRaisesTheStatLevelAndCost()
     {
-        string shown = StartTests.Play(Named + "press UIManager.OnTankUpgradeOpenPressed\npress TankManager.PrepareUpgrade\n" +
+        string shown = StartTests.Play(Named + "press UIManager.OnTankUpgradeOpenPressed\n" +
             "press TankManager.TankUpgrade.HealthBar.OnUpgradePressed\nwait 1");
         Assert.Contains("[ui] TANK_UPGRADE_SUCCESS", shown);
         Assert.Contains("HealthBar.LevelText: Level 2", shown);
@@ -78,12 +76,11 @@ public class GarageTests
         string data = StartTests.NewData();
         Assert.Contains("[ui] PROCESSING_FAILED", StartTests.Play("press PlayfabManager.PurchaseUpgrade 0 Damage\nwait 2", data));
         // Store edit: health at its maximum level, 50 gems
-        string file = Path.Combine(data, "playfab-store.json");
-        var store = JsonNode.Parse(File.ReadAllText(file));
-        var account = store["Accounts"][0];
-        account["Tanks"][0]["Stats"]["hp"]["Level"] = 5;
-        account["VirtualCurrency"]["TC"] = 50;
-        File.WriteAllText(file, store.ToJsonString());
+        StartTests.EditAccount(data, account =>
+        {
+            account["Tanks"][0]["Stats"]["hp"]["Level"] = 5;
+            account["VirtualCurrency"]["TC"] = 50;
+        });
 
         string shown = StartTests.Play("wait 2\npress TankManager.PrepareUpgrade\npress TankManager.TankUpgrade.HealthBar.OnUpgradePressed\n" +
             "press TankManager.TankUpgrade.DamageBar.OnUpgradePressed\npress PlayfabManager.PurchaseUpgrade 0 HitPoints\nwait 0.5\n" +

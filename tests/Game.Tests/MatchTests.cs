@@ -6,14 +6,14 @@ using Xunit;
 public class MatchTests
 {
     /// <summary>A data folder whose account has saved the tutorial as Finished.</summary>
-    static string Finished()
+    internal static string Finished()
     {
         string data = StartTests.NewData();
         StartTests.Play("wait 20\npress FTUEManager.ChangeFTUEState Finished\nwait 1", data);
         return data;
     }
 
-    const string ToMatch = "wait 20\npress TankManager.OnSmartButtonPressed\nwait 8";
+    internal const string ToMatch = "wait 20\npress TankManager.OnSmartButtonPressed\nwait 8";
     static ControlModule Self => Controller.Instance.ControlledUnit;
     static ControlModule Bot => AIController.Instance.ControlledUnit;
     static PostGameInfoPanel Panel => UIManager.Instance.PostGameSelfInfo;
@@ -21,7 +21,7 @@ public class MatchTests
     static int Title(string key) => int.Parse(PlayFabBackend.Config.TitleData[key]);
 
     /// <summary>Kills the unit as the other side's shell would.</summary>
-    static void Kill(ControlModule u, ControlModule by) => GameManager.Instance.DealDamage(1000, u.transform.position, 0, by.PlayerIndex);
+    internal static void Kill(ControlModule u, ControlModule by) => GameManager.Instance.DealDamage(1000, u.transform.position, 0, by.PlayerIndex);
 
     [Fact]
     public void QuickMatchAgainstTheBotIsWonPaidAndLeft()
@@ -42,6 +42,28 @@ public class MatchTests
 
         Assert.True(StartTests.Until("[ui] MAINMENU_ENTER", () => Scene.Run("press GameManager.QuitPressed")));
         Assert.False(PhotonNetwork.room != null || Self);
+    }
+
+    [Fact]
+    public void AttachmentIsPlayedOnlyWhenPaidAndHandlerClassesTakeNoPress()
+    {
+        string data = Finished();
+        StartTests.EditAccount(data, a => a["VirtualCurrency"]["TC"] = 45);
+        string shown = StartTests.Play(ToMatch + "\npress EquipAttachments.DamageUpgradeChosen\n" +
+            "press PlayfabManager.Purchases.AddVirtualCurrency 4000\nwait 10", data);
+        Assert.Contains("[host] EquipAttachments.DamageUpgradeButton is not interactable: nothing happens", shown);
+        Assert.Contains("[host] PlayfabManager.Purchases.AddVirtualCurrency: no button calls", shown);
+        Assert.Equal(45, Account.VirtualCurrency["TC"]);
+        Assert.Equal(TankManager.Instance.Tanks[0].Damage.BaseValue, Self.Damage);
+
+        // Store edits: 100 gems at the start, 45 left when the attachment is bought; the button works, the purchase is refused
+        StartTests.EditAccount(data, a => a["VirtualCurrency"]["TC"] = 100);
+        StartTests.Play("wait 20", data);
+        Account.VirtualCurrency["TC"] = 45;
+        shown = StartTests.Run("press TankManager.OnSmartButtonPressed\nwait 8\npress EquipAttachments.DamageUpgradeChosen\nwait 10");
+        Assert.Contains("Insufficient funds", shown);
+        Assert.Equal(StatAttachments.None, GameManager.Instance.ChosenAttachment);
+        Assert.Equal(TankManager.Instance.Tanks[0].Damage.BaseValue, Self.Damage);
     }
 
     [Fact]

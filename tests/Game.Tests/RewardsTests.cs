@@ -7,24 +7,24 @@ using Xunit;
 public class RewardsTests
 {
     const string Load = "wait 8\n", Named = "set UIManager.NameTextField.text {0}\npress PlayfabManager.SendTextNameToPlayfab\nwait 0.5\n";
-    // What a match's end calls: a quest counter, the new trophy count
-    const string Match = "press PlayfabManager.CloudScript.TriggerQuestCounter {0}\nwait 0.3\n", Trophies = "press PlayfabManager.PlayerStats.UpdateSpecificUserStat Trophies {0}\nwait 0.3\n";
 
     [Fact]
     public void LeaderboardsRankThePlayersByTrophiesWithSelfAndFriendsMarked()
     {
         string data = StartTests.NewData();
-        StartTests.Play(Load + string.Format(Match, "PlayGames") + string.Format(Trophies, 30), data, "device-c");
-        StartTests.Play(Load + string.Format(Named, "bob") + string.Format(Trophies, 60), data, "device-b");
-        string shown = StartTests.Play(Load + string.Format(Named, "alice") + string.Format(Trophies, 20)
-            + "set UIManager.NewFriendTextField.text bob\npress PlayfabManager.CheckName\nwait 1\npress UIManager.OnLeaderboardEnter\n"
-            + "press PlayfabManager.Leaderboard.GetTopLeaderboard\nwait 0.2\npress PlayfabManager.Leaderboard.GetSelfLeaderboard\nwait 0.2\n"
-            + "press PlayfabManager.Leaderboard.GetFriendsLeaderboard\nwait 0.2", data, "device-a");
+        StartTests.Play(Load, data, "device-c");
+        StartTests.Play(Load + string.Format(Named, "bob"), data, "device-b");
+        StartTests.Play(Load + string.Format(Named, "alice") + "set UIManager.NewFriendTextField.text bob\npress PlayfabManager.CheckName\nwait 1", data, "device-a");
+        // Store edit: the trophies their matches left
+        foreach (var (a, trophies) in PlayFabBackend.Accounts.Zip(new[] { 30, 60, 20 })) a.Statistics["Trophies"] = trophies;
+        string shown = StartTests.Run("press UIManager.OnLeaderboardEnter\npress UIManager.LeaderboardViewObject.OnTop100Pressed\nwait 0.2\n"
+            + "press UIManager.LeaderboardViewObject.OnAroundMePressed\nwait 0.2\npress UIManager.LeaderboardViewObject.OnFriendsPressed\nwait 0.2");
         string unnamed = PlayFabBackend.Accounts[0].PlayFabId;
         Assert.Contains("[ui] LEADERBOARD_ENTER", shown);
         Assert.Contains("Rows[0]: 1. bob  60 (friend)\n[text] UIManager.LeaderboardViewObject.Rows[1]: 2. " + unnamed + "  30\n"
             + "[text] UIManager.LeaderboardViewObject.Rows[2]: 3. alice  20 (you)", shown);
         var board = PlayfabManager.Instance.Leaderboard;
+        Assert.Equal(new[] { "bob", unnamed, "alice" }, board.TopLeaderboard.Select(e => e.PlayerName));
         Assert.Equal(new[] { "bob", unnamed, "alice" }, board.AroundPlayerLeaderboard.Select(e => e.PlayerName));
         Assert.Equal(new[] { "bob", "alice" }, board.FriendsLeaderboard.Select(e => e.PlayerName));
         Assert.True(board.FriendsLeaderboard[1].IsSelf && board.FriendsLeaderboard[0].IsFriend);
@@ -34,18 +34,26 @@ public class RewardsTests
     [Fact]
     public void QuestsAdvanceFinishAreClaimedOnceAndNewOnesComeWhenTheTimerRunsOut()
     {
-        string shown = StartTests.Play(Load + "press UIManager.OnQuestPanelOpen false\n" + string.Format(Match, "PlayGames") + string.Format(Match, "WinGames")
-            + string.Format(Match, "PlayGames") + string.Format(Match, "PlayGames")
+        string data = MatchTests.Finished();
+        // Store edit: two games of the first quest played
+        StartTests.EditAccount(data, a => a["Quests"][0]["Counter"] = 2);
+
+        StartTests.Play(MatchTests.ToMatch + "\nwait 10", data);
+        MatchTests.Kill(AIController.Instance.ControlledUnit, Controller.Instance.ControlledUnit);
+        Assert.True(StartTests.Until("[ui] RESULT_GAME_WON"));
+        Assert.True(StartTests.Until("[ui] MAINMENU_ENTER", () => Scene.Run("press GameManager.QuitPressed")));
+        string shown = StartTests.Run("press UIManager.OnQuestPanelOpen false\n"
             // The unfinished friend quest refuses the claim
             + "press RewardsManager.QuestList[1].ClaimButtonPressed\npress RewardsManager.QuestList[0].ClaimButtonPressed\nwait 0.5\n"
             + "set PlayfabManager.CloudScript.NextQuestTriggerTime 2000-01-01\nwait 0.5");
         var quests = PlayfabManager.Instance.CloudScript.Quests;
         var account = PlayFabBackend.Accounts[0];
-        Assert.Contains("QuestNotifElement.ProgressText: 2/3\n", shown);
         Assert.Contains("QuestNotifElement.ProgressText: 3/3\n[ui] NOTIFICATION_QUEST_ENTER", shown);
         Assert.Contains("QuestListParent.QuestPanel(Clone).ProgressText: 1/2", shown);
-        Assert.Equal(150, account.VirtualCurrency["TC"]);
-        Assert.Equal(150, GameManager.Instance.SelfInfo.Currency);
+        Assert.Contains("QuestPanel(Clone).ClaimButton is not interactable", shown);
+        int gems = 100 + GameManager.Instance.OnWonCurrencyIncrease + 50;
+        Assert.Equal(gems, account.VirtualCurrency["TC"]);
+        Assert.Equal(gems, GameManager.Instance.SelfInfo.Currency);
         Assert.Matches("(?s)NextQuestTimer.Label: 03:59:5\\d\n.*Label: 00:00:00\n.*\\[audio\\] quest-received\n.*TitleText: Win 1 game without a scratch", shown);
         Assert.Equal(new[] { QuestTypes.WinPerfectGames, QuestTypes.PlayGamesWithFriends, QuestTypes.WinGames }, quests.Select(q => q.Type));
         Assert.Equal(new[] { 0, 0, 1 }, quests.Select(q => q.Counter));

@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using PlayFab;
 using UnityEngine;
 using Xunit;
@@ -19,12 +17,13 @@ public class ServicesTests
     /// <summary>Set-up: a first start, then (store edit) the account "rex" past its tutorial, 100 gems.</summary>
     static string Menu()
     {
-        string data = StartTests.NewData(), store = Path.Combine(data, "playfab-store.json");
+        string data = StartTests.NewData();
         StartTests.Play("wait 3", data);
-        var a = JsonNode.Parse(File.ReadAllText(store));
-        a["Accounts"][0]["DisplayName"] = "rex";
-        a["Accounts"][0]["Data"]["CurrentFTUEState"]["Value"] = ((int)FTUEState.Finished).ToString();
-        File.WriteAllText(store, a.ToJsonString());
+        StartTests.EditAccount(data, a =>
+        {
+            a["DisplayName"] = "rex";
+            a["Data"]["CurrentFTUEState"]["Value"] = ((int)FTUEState.Finished).ToString();
+        });
         return data;
     }
 

@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using PlayFab;
 using UnityEngine;
 using Xunit;
@@ -20,10 +18,7 @@ public class SettingsTests
         Assert.Contains("[url] " + PlayFabBackend.Config.TitleData["ForumLink"], shown);
 
         // Set-up: the account is past its tutorial, so the next start opens the main menu
-        string store = Path.Combine(data, "playfab-store.json");
-        var json = JsonNode.Parse(File.ReadAllText(store));
-        json["Accounts"][0]["Data"]["CurrentFTUEState"]["Value"] = ((int)FTUEState.Finished).ToString();
-        File.WriteAllText(store, json.ToJsonString());
+        StartTests.EditAccount(data, a => a["Data"]["CurrentFTUEState"]["Value"] = ((int)FTUEState.Finished).ToString());
 
         // The connection drops in the menu; a retry while still offline fails, the next one connects
         shown = StartTests.Play("wait 3\nset PhotonNetwork.NetworkAvailable false\nwait 0.5\npress UIManager.OnNoInternetQuit\n"

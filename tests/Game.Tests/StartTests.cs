@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using PlayFab;
 using UnityEngine;
 using Xunit;
@@ -39,6 +40,15 @@ public class StartTests
             each?.Invoke();
         }
         return false;
+    }
+
+    /// <summary>A store edit between two starts: the first account in the stand-in's store file.</summary>
+    public static void EditAccount(string data, Action<JsonNode> edit)
+    {
+        string file = Path.Combine(data, "playfab-store.json");
+        var store = JsonNode.Parse(File.ReadAllText(file));
+        edit(store["Accounts"][0]);
+        File.WriteAllText(file, store.ToJsonString());
     }
 
     [Fact]
