@@ -635,6 +635,19 @@ public class GameManager : Singleton<GameManager> {
             }
         }
 
+        if (ForcedMainMenuExit)
+        {
+            CurrentOnOpponentLeftMainMenuTravelTime -= Time.deltaTime;
+            if (CurrentOnOpponentLeftMainMenuTravelTime <= 0)
+            {
+                // The kicked player leaves the post-game as the player's own quit does
+                Singleton<UIManager>.Instance.OnUIEvent.Invoke(UIEventName.POSTGAME_EXIT);
+                Singleton<UIManager>.Instance.MoveTanks();
+                Singleton<UIManager>.Instance.OnUIEvent.Invoke(UIEventName.MAINMENU_ENTER);
+                ResetGameScene();
+            }
+        }
+
         if (HasGameStarted)
         {
             TimeSinceLastSuccessfulHit += Time.deltaTime;

@@ -10,7 +10,18 @@ public class GemsPurchase : MonoBehaviour
 
 	public Text Cost;
 
+	public IAPType Pack;
+
 	public GemsPurchase()
 	{
+	}
+
+	/// <summary>
+	/// The buy button: this pack is the one being bought, and the store is asked for it.
+	/// </summary>
+	public void OnBuyPressed()
+	{
+		Singleton<PlayfabManager>.Instance.InAppPurchases.CurrentIAPType = this.Pack;
+		Singleton<PlayPhoneManager>.Instance.PurchaseItem();
 	}
 }

@@ -91,6 +91,7 @@ public class PlayfabManager : Singleton<PlayfabManager> {
         StartCoroutine(CheckInits());
         Login.InitiateLogin();
         Singleton<FacebookHandler>.Instance.Init();
+        Singleton<PlayPhoneManager>.Instance.InitializePlayPhone();
 	}
 
 	void InitUTNotifications()

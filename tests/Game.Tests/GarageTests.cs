@@ -94,10 +94,11 @@ public class GarageTests
     [Fact]
     public void GemPackIsCreditedOnlyWhenPaid()
     {
-        string shown = StartTests.Play("wait 2\npress PlayPhoneManager.InitializePlayPhone\npress UIManager.OnBuyCoinsButtonPressed\n" +
-            "set PlayfabManager.InAppPurchases.CurrentIAPType SmallCurrency\npress PlayPhoneManager.PurchaseItem\nwait 0.5");
+        string shown = StartTests.Play("wait 2\npress UIManager.OnBuyCoinsButtonPressed\npress UIManager.GemsPanel.SmallGems.OnBuyPressed\nwait 0.5\n" +
+            "set Billing.UserCancels true\npress UIManager.GemsPanel.LargeGems.OnBuyPressed\nwait 0.5");
         Assert.Contains("SmallGems.Payout: 500", shown);
-        Assert.Contains("small_google: not paid", shown);
+        Assert.Contains("small_google: not paid\nPlay Phone Billing Error", shown);
+        Assert.Contains("large_google: not paid\nPlay Phone Billing Cancelled", shown);
         Assert.Equal(IAPType.None, PlayfabManager.Instance.InAppPurchases.CurrentIAPType);
         Assert.Equal(100, Account.VirtualCurrency["TC"]);
         // The test's own paid purchase

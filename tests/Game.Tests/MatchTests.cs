@@ -20,14 +20,21 @@ public class MatchTests
     static PlayFabBackend.Account Account => PlayFabBackend.Accounts[0];
     static int Title(string key) => int.Parse(PlayFabBackend.Config.TitleData[key]);
 
-    /// <summary>Kills the unit as the other side's shell would.</summary>
-    internal static void Kill(ControlModule u, ControlModule by) => GameManager.Instance.DealDamage(1000, u.transform.position, 0, by.PlayerIndex);
+    /// <summary>Kills the unit as the other side's shell would: the shell hits, and is gone at the end of the frame.</summary>
+    internal static void Kill(ControlModule u, ControlModule by)
+    {
+        var shell = by.ShootingMod.LastProjectile = PhotonNetwork.Instantiate("Projectile", u.transform.position, Quaternion.identity, 0).GetComponent<Projectile>();
+        GameManager.Instance.DealDamage(1000, u.transform.position, 0, by.PlayerIndex);
+        PhotonNetwork.Destroy(shell.gameObject);
+    }
 
     [Fact]
     public void QuickMatchAgainstTheBotIsWonPaidAndLeft()
     {
         string shown = StartTests.Play(ToMatch + "\npress EquipAttachments.DamageUpgradeChosen\nwait 10", Finished());
         Assert.Contains("MatchMakingEnemyNameText: " + AIController.Instance.CurrentBot.BotName, shown);
+        // The tanks come out at FIGHT, not before
+        Assert.True(shown.IndexOf("[ui] COUNTDOWN_FIGHT") < shown.IndexOf("[screen] enemy tank"));
         Assert.Equal(50, Account.VirtualCurrency["TC"]);
         var tanks = TankManager.Instance;
         Assert.Equal(tanks.Tanks[0].Damage.BaseValue + tanks.DamageIncreaseAttachment, Self.Damage);
@@ -132,5 +139,11 @@ public class MatchTests
         AIController.Instance.CurrentRematchAcceptChance = 0;
         Scene.Run("press GameManager.RematchPressed");
         Assert.True(StartTests.Until("[ui] REMATCH_DECLINED"));
+        // The bot has left: back to the menu after the travel time
+        Scene.Wait(GameManager.Instance.OnOpponentLeftMainMenuTravelTime - 2);
+        Assert.DoesNotContain("MAINMENU_ENTER", Debug.Output.ToString().Split("REMATCH_DECLINED")[1]);
+        Scene.Wait(2);
+        Assert.Contains("[ui] MAINMENU_ENTER", Debug.Output.ToString().Split("REMATCH_DECLINED")[1]);
+        Assert.Null(PhotonNetwork.room);
     }
 }
