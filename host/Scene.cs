@@ -326,6 +326,11 @@ public static class Scene
                 case "set": Set(w[1], line.Trim().Split(' ', 3).ElementAtOrDefault(2) ?? ""); return true;
                 case "tap":
                 case "drag": return Touch(w[0] == "drag", w[1], w.Length > 2 ? w[2] : null);
+                case "open":
+                    // The phone's user taps a notification: the newest push to this device, or the first local one scheduled
+                    if (!(w[1] == "push" ? OneSignal.OpenNewestPush() : w[1] == "local" && UTNotifications.Manager.Instance.ClickFirst()))
+                        Debug.Output.WriteLine("[host] no " + w[1] + " notification waiting");
+                    return Wait(PlayerLoop.FrameTime);
             }
             Debug.Output.WriteLine("[host] unknown command: " + w[0]);
         }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -10,20 +9,21 @@ using Xunit;
 /// <summary>Jobs 7 and 8: friends by name, presence, the post-game add; inviting and receiving invites.</summary>
 public class FriendsTests
 {
-    const string PushId = "7453d846-4e28-2442-cbad-52d4d7882e08", Panel = "press CustomFriendsList.FriendsListParent.FriendPanel(Clone)",
+    const string PushId = "9b6ae127-2143-c2aa-8111-3b0e11160010", Panel = "press CustomFriendsList.FriendsListParent.FriendPanel(Clone)",
         Play = "\npress TankManager.OnSmartButtonPressed\nwait 2", Cancel = "\npress UIManager.OnCancelPressed\npress GameManager.CancelMatchMaking\n";
 
-    /// <summary>This device's "rex" past the tutorial; "buddy" (a push id) and "faraway" (another region).</summary>
+    /// <summary>This device's "rex" and device-2's "buddy" past the tutorial; "faraway" (another region).</summary>
     static string Setup(bool buddyIsFriend)
     {
         string data = StartTests.NewData();
+        StartTests.Play("wait 3", data, "device-2");
         StartTests.Play("wait 3", data);
-        var me = PlayFabBackend.Accounts[0];
-        (me.DisplayName, me.Data["CurrentFTUEState"].Value) = ("rex", ((int)FTUEState.Finished).ToString());
+        var (buddy, me) = (PlayFabBackend.Accounts[0], PlayFabBackend.Accounts[1]);
+        (me.DisplayName, buddy.DisplayName) = ("rex", "buddy");
+        foreach (var a in new[] { me, buddy }) a.Data["CurrentFTUEState"].Value = ((int)FTUEState.Finished).ToString();
         UserDataRecord Public(string value) => new UserDataRecord { Value = value, Permission = UserDataPermission.Public };
-        foreach (var (name, region) in new[] { ("buddy", "0"), ("faraway", "3") })
-            PlayFabBackend.Accounts.Add(new PlayFabBackend.Account { PlayFabId = name, DisplayName = name, Data = { ["PhotonRegion"] = Public(region), ["OneSignalID"] = Public(PushId) } });
-        if (buddyIsFriend) me.Friends.Add("buddy");
+        PlayFabBackend.Accounts.Add(new PlayFabBackend.Account { PlayFabId = "faraway", DisplayName = "faraway", Data = { ["PhotonRegion"] = Public("3"), ["OneSignalID"] = Public(PushId) } });
+        if (buddyIsFriend) me.Friends.Add(buddy.PlayFabId);
         File.WriteAllText(Path.Combine(data, "playfab-store.json"), JsonSerializer.Serialize(new { NextId = 9, PlayFabBackend.Accounts }, new JsonSerializerOptions { IncludeFields = true }));
         return data;
     }
@@ -38,7 +38,7 @@ public class FriendsTests
         Assert.True(UIManager.Instance.NewFriendTextField.isFocused);
         Assert.Matches("(?s)User not found\n\\[ui\\] FRIENDSLIST_NOTIF_NOFRIENDFOUND_ENTER.*nameLabel: buddy\n.*Text: Offline.*ALREADYAFRIEND_ENTER.*User not in same region\n\\[ui\\] FRIENDSLIST_NOTIF_NOFRIENDFOUND", shown);
         var me = PlayFabBackend.FindByName("rex");
-        Assert.Equal(new[] { "buddy" }, me.Friends);
+        Assert.Equal(new[] { PlayFabBackend.FindByName("buddy").PlayFabId }, me.Friends);
         Assert.Equal(1, me.Achievements.Single(a => a.Enum == (int)AchievementTypes.MakeFriends).Counter);
         // The three bots online; buddy offline, at the bottom
         Assert.Equal(("buddy", "3"), (Name(3), CustomFriendsList.Instance.NumberOfFriendsLabel.text));
@@ -82,19 +82,26 @@ public class FriendsTests
     [Fact]
     public void ReceivingInvitesFromAPushAndBots()
     {
-        StartTests.Play("wait 0.03", Setup(false));
-        OneSignal.OpenNotification(new Dictionary<string, object> { ["room"] = "r1", ["friend"] = "buddy" }, "buddy has challenged you for a game.");
+        // rex invites buddy, who is offline: a push to buddy's device, whose next start is opened from it
+        string data = Setup(true);
+        StartTests.Play("wait 8\n" + Panel + "[3].InviteFriend" + Play, data);
+        string room = GameManager.Instance.CustomGameRoomID;
+        string shown = StartTests.Play("open push\nwait 0.03", data, "device-2");
         var invites = CustomFriendsList.Instance.InviteList;
         Assert.Empty(invites); // until chat connects
-        StartTests.Run("wait 8\nset BotManager.InviteChance 100");
-        Assert.Equal(("buddy", "r1", false), (invites[0].Name, invites[0].RoomID, invites[0].IsBotRequest));
+        shown = StartTests.Run("wait 8\nopen push\nopen local\nset BotManager.InviteChance 100");
+        Assert.Equal(("rex", room, false), (invites[0].Name, invites[0].RoomID, invites[0].IsBotRequest));
+        Assert.Contains("[host] no push notification waiting", shown);
+        // A clicked local notification tags the entry
+        Assert.Matches("AppEntryType = PushNotification\n(?s:.*)Clicked UT Notifications : New quest!.*\n.*AppEntryType = LocalNotif", shown);
+        Assert.Equal(AppEntryType.LocalNotif, PlayfabManager.Instance.PlayerEntry);
         for (int i = 0; i < 30 && invites.Count < 3; i++) StartTests.Run("wait 5");
         Assert.Equal("3 Pending Invites", CustomFriendsList.Instance.InvitesToasterText.text);
         string bot = invites[2].Name, invite = "press CustomFriendsList.InviteListParent.InvitePanel(Clone)[1].";
         StartTests.Run(invite + "Reject");
         Assert.Equal(2, invites.Count);
-        // Accepting one declines the others (buddy's by chat); the tank choice starts the match against that bot
-        string shown = StartTests.Run(invite + "Accept" + Play);
+        // Accepting one declines the others (rex's by chat); the tank choice starts the match against that bot
+        shown = StartTests.Run(invite + "Accept" + Play);
         Assert.Empty(invites);
         Assert.Contains("InviteDeclined=True", shown);
         Assert.Equal(bot, GameManager.Instance.EnemyInfo.Name);

@@ -1,8 +1,12 @@
-// Stand-in for the OneSignal push SDK: init, ids, tags and posted notifications, printed and answered on a later frame.
+// Stand-in for the OneSignal push SDK: init, ids, tags and posted notifications, printed and answered on a later frame;
+// the posted ones are kept under the data folder, as the service keeps them for the devices they were sent to.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using OneSignalPush.MiniJSON;
 using UnityEngine;
 
@@ -19,9 +23,23 @@ public static class OneSignal
     public delegate void OnPostNotificationFailure(Dictionary<string, object> response);
 
     static NotificationOpened opened;
+    static OSNotificationOpenedResult pending;
     static int posted;
 
-    static OneSignal() { PlayerLoop.OnReset += () => { opened = null; posted = 0; }; }
+    static OneSignal() { PlayerLoop.OnReset += () => { opened = null; pending = null; posted = 0; }; }
+
+    /// <summary>A posted push: the push ids it was sent to, its data and its text.</summary>
+    public class Push
+    {
+        public List<string> Ids;
+        public Dictionary<string, string> Data;
+        public string Body;
+    }
+
+    static readonly JsonSerializerOptions Fields = new JsonSerializerOptions { IncludeFields = true };
+    static string PushesPath => Path.Combine(Application.persistentDataPath, "onesignal-pushes.json");
+    static List<Push> Pushes() => File.Exists(PushesPath) ? JsonSerializer.Deserialize<List<Push>>(File.ReadAllText(PushesPath), Fields) : new List<Push>();
+    static byte[] DeviceHash() => MD5.HashData(Encoding.UTF8.GetBytes(SystemInfo.deviceUniqueIdentifier ?? ""));
 
     static void Print(string line) => Debug.Output.WriteLine("[push] " + line);
 
@@ -35,10 +53,13 @@ public static class OneSignal
         public UnityBuilder InFocusDisplaying(OSInFocusDisplayOption display) { return this; }
         public UnityBuilder Settings(Dictionary<string, bool> settings) { return this; }
 
+        /// <summary>Applies the settings; a push the app was opened from reaches the handler now.</summary>
         public void EndInit()
         {
             opened = onOpened;
             Print("init " + appId);
+            if (pending != null) opened?.Invoke(pending);
+            pending = null;
         }
     }
 
@@ -47,7 +68,7 @@ public static class OneSignal
     /// <summary>Answers next frame with this device's push id and token.</summary>
     public static void IdsAvailable(IdsAvailableCallback callback)
     {
-        byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(SystemInfo.deviceUniqueIdentifier ?? ""));
+        byte[] hash = DeviceHash();
         PlayerLoop.After(0, () => callback(new Guid(hash).ToString(), Convert.ToHexString(hash).ToLowerInvariant()));
     }
 
@@ -72,6 +93,9 @@ public static class OneSignal
         {
             response["id"] = new Guid(++posted, 0, 0, new byte[8]).ToString();
             response["recipients"] = (long)count;
+            var pushes = Pushes();
+            pushes.Add(new Push { Ids = ids.ToList(), Data = data.GetValueOrDefault("data") as Dictionary<string, string>, Body = ((Dictionary<string, string>)data["contents"])["en"] });
+            File.WriteAllText(PushesPath, JsonSerializer.Serialize(pushes, Fields));
         }
         PlayerLoop.After(0, () =>
         {
@@ -80,15 +104,30 @@ public static class OneSignal
         });
     }
 
-    /// <summary>Host and tests: the user opens a push carrying this data, as the SDK reports it.</summary>
+    /// <summary>The user opens a push carrying this data, as the SDK reports it (after EndInit when the app starts from it).</summary>
     public static void OpenNotification(Dictionary<string, object> additionalData, string body, string actionID = null)
     {
         Print("opened: " + body);
-        opened?.Invoke(new OSNotificationOpenedResult
+        var result = new OSNotificationOpenedResult
         {
             action = new OSNotificationAction { actionID = actionID },
             notification = new OSNotification { payload = new OSNotificationPayload { additionalData = additionalData, body = body } }
-        });
+        };
+        if (opened == null) pending = result;
+        else opened(result);
+    }
+
+    /// <summary>Host: the user taps the newest push sent to this device, which then leaves the tray; false when none waits.</summary>
+    public static bool OpenNewestPush()
+    {
+        var pushes = Pushes();
+        int i = pushes.FindLastIndex(p => p.Ids.Contains(new Guid(DeviceHash()).ToString()));
+        if (i < 0) return false;
+        var push = pushes[i];
+        pushes.RemoveAt(i);
+        File.WriteAllText(PushesPath, JsonSerializer.Serialize(pushes, Fields));
+        OpenNotification(push.Data?.ToDictionary(kv => kv.Key, kv => (object)kv.Value), push.Body);
+        return true;
     }
 }
 

@@ -1,6 +1,7 @@
 // Stand-in for UTNotifications: the local notifications manager; it keeps and prints what is scheduled.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace UTNotifications
@@ -51,6 +52,16 @@ namespace UTNotifications
         {
             Scheduled.Clear();
             Print("all cancelled");
+        }
+
+        /// <summary>Host: the user taps the first scheduled notification, which then leaves the tray; false when there is none.</summary>
+        public bool ClickFirst()
+        {
+            if (Scheduled.Count == 0) return false;
+            var first = Scheduled.First();
+            Scheduled.Remove(first.Key);
+            OnNotificationClicked?.Invoke(first.Value.notification);
+            return true;
         }
 
         public void ScheduleNotification(DateTime triggerDateTime, string title, string text, int id, IDictionary<string, string> userData = null, string notificationProfile = null, int badgeNumber = -1)
