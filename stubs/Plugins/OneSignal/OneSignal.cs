@@ -121,7 +121,8 @@ public static class OneSignal
     public static bool OpenNewestPush()
     {
         var pushes = Pushes();
-        int i = pushes.FindLastIndex(p => p.Ids.Contains(new Guid(DeviceHash()).ToString()));
+        string me = new Guid(DeviceHash()).ToString();
+        int i = pushes.FindLastIndex(p => p.Ids.Contains(me));
         if (i < 0) return false;
         var push = pushes[i];
         pushes.RemoveAt(i);
