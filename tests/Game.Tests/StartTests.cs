@@ -43,7 +43,7 @@ public class StartTests
     }
 
     /// <summary>A store edit between two starts: the first account in the stand-in's store file.</summary>
-    public static void EditAccount(string data, Action<JsonNode> edit)
+    internal static void EditAccount(string data, Action<JsonNode> edit)
     {
         string file = Path.Combine(data, "playfab-store.json");
         var store = JsonNode.Parse(File.ReadAllText(file));
