@@ -105,12 +105,12 @@ public static class OneSignal
     }
 
     /// <summary>The user opens a push carrying this data, as the SDK reports it (after EndInit when the app starts from it).</summary>
-    public static void OpenNotification(Dictionary<string, object> additionalData, string body, string actionID = null)
+    static void OpenNotification(Dictionary<string, object> additionalData, string body)
     {
         Print("opened: " + body);
         var result = new OSNotificationOpenedResult
         {
-            action = new OSNotificationAction { actionID = actionID },
+            action = new OSNotificationAction(),
             notification = new OSNotification { payload = new OSNotificationPayload { additionalData = additionalData, body = body } }
         };
         if (opened == null) pending = result;
