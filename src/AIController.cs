@@ -128,8 +128,9 @@ public class AIController : Singleton<AIController> {
 
     public void LinkUnit(ControlModule cm) {
         ControlledUnit = cm;
-        // Starts the two self-rescheduling loops; each delay is drawn from the bot's timing
-        // ranges.
+        // Starts the two self-rescheduling loops, once the earlier match's are cancelled; each
+        // delay is drawn from the bot's timing ranges.
+        CancelInvoke();
         Invoke("MoveCommand", CurrentBotData.MovementTime.Get());
         Invoke("AttackCommand", CurrentBotData.ShootingTime.Get());
     }
@@ -152,7 +153,7 @@ public class AIController : Singleton<AIController> {
     void MoveCommand() {
         // Rescheduled before the guard so the loop keeps running while the bot is paused or not
         // yet spawned.
-        Invoke("MoveCommand", ResponseTime.Get());
+        Invoke("MoveCommand", CurrentBotData.MovementTime.Get());
         if (!ControlledUnit || !ControlledUnit.HasSpawned || !GameManager.Instance.HasGameStarted || StopBot) { return; }
         int row = UnityEngine.Random.Range(0, GameManager.Instance.EnemyGround.GridPosition.GetLength(0));
         int column = UnityEngine.Random.Range(0, GameManager.Instance.EnemyGround.GridPosition.GetLength(1));
@@ -160,7 +161,7 @@ public class AIController : Singleton<AIController> {
     }
 
     void AttackCommand() {
-        Invoke("AttackCommand", ResponseTime.Get());
+        Invoke("AttackCommand", CurrentBotData.ShootingTime.Get());
         if (!ControlledUnit || !ControlledUnit.HasSpawned || !GameManager.Instance.HasGameStarted || StopBot) { return; }
         Vector3 shootPos = Vector3.zero;
         bool normalShot = false;

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class CustomFriendUIBar : MonoBehaviour
 {
     public Text NameTxt;
-    public PlayerState StatTxt;
+    public Text StatTxt;
     public Button InviteButton;
     private string _roomID;
     public string RoomID
@@ -31,8 +31,7 @@ public class CustomFriendUIBar : MonoBehaviour
     public void SetFriendDetails(string Name, PlayerState status)
     {
         NameTxt.text = Name;
-        // Only the field is replaced; nothing here updates the displayed status.
-        StatTxt = status;
+        StatTxt.text = status.ToString();
     }
     /// <summary>
     /// Stores the room id from an incoming invite so the row can refer to it later.

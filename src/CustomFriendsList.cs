@@ -212,14 +212,12 @@ public class CustomFriendsList : Singleton<CustomFriendsList>
 
     /// <summary>
     /// When the local player is not online, the incoming invite is declined back to the sender.
-    /// This looks up a panel by the sender's name, so it only sends a decline if an invite from
-    /// that sender is already pending.
     /// </summary>
     public void ReceiveInvite(string roomID, string friendName)
     {
         if (Singleton<PlayfabManager>.Instance.CurrentPlayerState != PlayerState.ONLINE)
         {
-            RejectInvite(friendName);
+            Singleton<PlayfabManager>.Instance.Messages.DeclineMatchInvitation(friendName, roomID);
             return;
         }
         NoFriendsMessage.gameObject.SetActive(false);

@@ -54,7 +54,7 @@ public class CustomJoystick : MonoBehaviour {
         float perDirAngle = Vector2.Angle(Vector2.right, normalizedDir);
         // Angle returns 0 to 180, so upward drags are mirrored to 180 to 360; angles grow
         // clockwise on screen.
-        if (CurrentPos.y >= StartPos.y) {
+        if (CurrentPos.y > StartPos.y) {
             perDirAngle = 360 - perDirAngle;
         }
 

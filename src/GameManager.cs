@@ -1561,6 +1561,7 @@ public class GameManager : Singleton<GameManager> {
                 Singleton<PlayfabManager>.Instance.PlayerData.UpdatePlayerStreak(0);
             }
             HasGameStarted = false;
+            OtherGameStarted = false;
 
             if (CurrentRoomState == RoomState.Singleplayer)
             {
@@ -1844,6 +1845,8 @@ public class GameManager : Singleton<GameManager> {
         OtherRematch = false;
         SelfRematch = false;
         EnemyLost = false;
+        EnemyLeft = false;
+        OtherGameStarted = false;
         EnemyGameOver = false;
         SelfLost = false;
         SelfGameOver = false;

@@ -80,9 +80,9 @@ public class Ground : MonoBehaviour
         int x = (int)((pos.z - GroundTopLeft.z) / CellWidth);
         int z = (int)((pos.x - GroundTopLeft.x) / CellHeight);
 
-        // Only the upper bound is checked. A position just before the top-left edge truncates to 0
-        // rather than going negative, so it still lands on the first cell.
-        if (x >= Grid.GetLength(0) || z >= Grid.GetLength(1))
+        // A position just before the top-left edge truncates to 0 rather than going negative, so
+        // it still lands on the first cell.
+        if (x < 0 || z < 0 || x >= Grid.GetLength(0) || z >= Grid.GetLength(1))
         {
             return false;
         }
@@ -278,7 +278,7 @@ public class Ground : MonoBehaviour
             {
                 while (true)
                 {
-                    n = Random.Range(0, GridPosition.GetLength(0) - 1);
+                    n = Random.Range(0, GridPosition.GetLength(0));
                     if (n != x2)
                     {
                         break;
@@ -298,11 +298,9 @@ public class Ground : MonoBehaviour
                 m = z2 - Random.Range(1, GridPosition.GetLength(1) - 1);
             }
 
-            // The upper bound is exclusive, so the last column is never drawn. With 2 columns and
-            // z2 being 0, the only draw is 0, so this loops forever.
             while (true)
             {
-                m = Random.Range(0, GridPosition.GetLength(1) - 1);
+                m = Random.Range(0, GridPosition.GetLength(1));
                 if (m != z2)
                 {
                     break;

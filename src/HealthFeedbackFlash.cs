@@ -120,12 +120,13 @@ public class HealthFeedbackFlash : MonoBehaviour
         }
         // Leaves the image disabled and IsIncreasing true, so the next Flash begins with the
         // fade-in step.
-        StopFlashing();
+        SelfImage.enabled = false;
     }
 
     //Externall Called - stop flashing the guard circle
     public void StopFlashing()
     {
+        StopAllCoroutines();
         Color col = SelfImage.color;
         col.a = 0;
         SelfImage.color = col;

@@ -18,7 +18,7 @@ public class UIToggleOnEvent : MonoBehaviour {
         // The subscription stays while the object is inactive, so a later event can switch it back
         // on.
         Singleton<UIManager>.Instance.OnUIEvent += OnUIEvent;
-        gameObject.SetActive(turnOffAtAwake);
+        gameObject.SetActive(!turnOffAtAwake);
     }
 
     public void OnDestroy()

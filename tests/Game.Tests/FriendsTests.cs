@@ -80,6 +80,16 @@ public class FriendsTests
     }
 
     [Fact]
+    public void AnInviteTappedWhileMatchmakingIsDeclined()
+    {
+        string data = Setup(true);
+        StartTests.Play("wait 8\n" + Panel + "[3].InviteFriend" + Play, data);
+        string shown = StartTests.Play("wait 8" + Play + "\nopen push\nwait 1", data, "device-2");
+        Assert.Contains("InviteDeclined=True", shown.Split("> open push")[1]);
+        Assert.Empty(CustomFriendsList.Instance.InviteList);
+    }
+
+    [Fact]
     public void ReceivingInvitesFromAPushAndBots()
     {
         // rex invites buddy, who is offline: a push to buddy's device, whose next start is opened from it

@@ -1,3 +1,4 @@
+using System.Linq;
 using PlayFab;
 using UnityEngine;
 using Xunit;
@@ -39,8 +40,9 @@ public class MatchTests
         var tanks = TankManager.Instance;
         Assert.Equal(tanks.Tanks[0].Damage.BaseValue + tanks.DamageIncreaseAttachment, Self.Damage);
 
-        var b = Bot.transform;
-        Assert.True(StartTests.Until("POSTGAME_ENTER", () => Scene.Run($"tap GameManager.EnemyGround {b.position.x} {b.position.z}")));
+        // Shots led to the cell the bot is heading for
+        var b = Bot.MovementMod;
+        Assert.True(StartTests.Until("POSTGAME_ENTER", () => Scene.Run($"tap GameManager.EnemyGround {b.ExpectedFuturePosition.x} {b.ExpectedFuturePosition.z}")));
         Assert.Contains("EnemyFloatingText.Label: -" + Self.Damage, Debug.Output.ToString());
         Assert.True(Bot.ShootingMod.ShootingCommandsSent > 0 && Bot.MovementMod.TapMovementPacketsSent > 0);
         Assert.Equal("You won!", UIManager.Instance.PostGameResultText.text);
@@ -98,6 +100,24 @@ public class MatchTests
         Assert.Equal(new Vector3(-4, 0.5f, -10), self.GetGridPos(new Vector3(-50, 0, -50)));
         Assert.Equal(new Vector3(-4, 0.5f, 10), enemy.GetGridPos(new Vector3(-3.9f, 0, 10.9f)));
         Assert.Equal(3, enemy.GetAdjacentPos(new Vector3(4, 0, 2)).Count);
+        // A dodge from the bullet's cell reaches each of the other four columns
+        Vector3 cell = enemy.GridPosition[2, 0];
+        Assert.Equal(4, Enumerable.Range(0, 40).Select(_ => enemy.DodgePos(cell, cell).x).Distinct().Count());
+    }
+
+    [Fact]
+    public void TheBotMovesAtItsOwnPaceInEveryMatch()
+    {
+        // The bot's own timing: a move every 3 s, its first shot after a minute
+        string pace = "\nset AIController.NormalBotData.MovementTime.Min 3\nset AIController.NormalBotData.MovementTime.Max 3" +
+            "\nset AIController.NormalBotData.ShootingTime.Min 60\nset AIController.NormalBotData.ShootingTime.Max 60\nwait 10";
+        StartTests.Play(ToMatch + pace, Finished());
+        int Moves() { int from = Bot.MovementMod.TapMovementPacketsSent; Scene.Wait(30); return Bot.MovementMod.TapMovementPacketsSent - from; }
+        Assert.InRange(Moves(), 9, 11);
+        Kill(Self, Bot);
+        Assert.True(StartTests.Until("POSTGAME_ENTER"));
+        StartTests.Run("press GameManager.QuitPressed\n" + ToMatch + "\nwait 10");
+        Assert.InRange(Moves(), 9, 11);
     }
 
     [Fact]

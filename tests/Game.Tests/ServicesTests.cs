@@ -36,8 +36,8 @@ public class ServicesTests
         Assert.False(Button.BoosterButton.interactable);
         Assert.Matches(@"BuffTimer\.Label: 29:5\d", shown);
         Assert.True(StartTests.Until("INGAME_ENTER"));
-        var bot = AIController.Instance.ControlledUnit.transform;
-        Assert.True(StartTests.Until("RESULT_GAME_WON", () => Scene.Run($"tap GameManager.EnemyGround {bot.position.x} {bot.position.z}")));
+        var bot = AIController.Instance.ControlledUnit.MovementMod;
+        Assert.True(StartTests.Until("RESULT_GAME_WON", () => Scene.Run($"tap GameManager.EnemyGround {bot.ExpectedFuturePosition.x} {bot.ExpectedFuturePosition.z}")));
         Assert.Contains("GemsText: +20 +(<color=lime>10</color>)", Shown);
         Assert.Equal(130, Gems);
 
